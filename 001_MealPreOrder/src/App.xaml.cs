@@ -1,0 +1,507 @@
+using CommonServiceLocator;
+using Autofac;
+using Autofac.Extras.CommonServiceLocator;
+using MealPreOrder.Common;
+using MealPreOrder.Models;
+using MealPreOrder.Services;
+using MealPreOrder.Shared.Models;
+using MealPreOrder.ViewModels;
+using MealPreOrder.Views;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Guid = System.Guid;
+
+namespace MealPreOrder
+{
+    public partial class App : Application
+    {
+        public static Timer _timer;
+        public static Timer _isReadOnlyTimer;
+        public static Timer _refreshConfigDataTimer;
+        public static Timer _refreshUserDataTimer;
+        private static AppSettings _appSettings;
+        private readonly ContainerBuilder _containerBuilder = new ContainerBuilder();
+        private string _connectionStatus = "Unknown";
+        private bool _isVisible;
+
+        public static ConfigDataModel ConfigData { get; set; }
+
+        public static UserDataModel LoggedInUser { get; set; }
+
+        #region APP SETTINGS
+        public static AppSettings AppSettings
+        {
+            get
+            {
+                // The settings are loaded lazily on first read. If the embedded resource is
+                // missing or fails to parse, this returns null and every later read retries the
+                // load.
+                if (_appSettings == null)
+                    LoadAppSettings();
+
+                return _appSettings;
+            }
+        }
+        private static void LoadAppSettings()
+        {
+            try
+            {
+                Assembly assembly = typeof(AppSettings).GetTypeInfo().Assembly;
+                Stream stream = assembly.GetManifestResourceStream("MealPreOrder.appsettings.json");
+                if (stream == null)
+                    return;
+                using (StreamReader reader = new StreamReader(stream))
+                {
+                    _appSettings = JsonConvert.DeserializeObject<AppSettings>(reader.ReadToEnd());
+                }
+            }
+            catch
+            { 
+            }
+        }
+        #endregion
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string ConnectionStatus
+        {
+            // The getter adds a prefix, so reading the value and setting it back would repeat
+            // "Status: ".
+            get => "Status: " + _connectionStatus;
+            set
+            {
+                _connectionStatus = value;
+                NotifyPropertyChanged();
+            }
+        }
+        public bool IsVisible
+        {
+            get => _isVisible;
+            set
+            {
+                _isVisible = value;
+                NotifyPropertyChanged();
+            }
+        }
+
+        protected void NotifyPropertyChanged([CallerMemberName] String propertyName = "") =>
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+
+        public App()
+        {
+
+            InitializeComponent();
+
+            // On a fresh install or any version or build change, secure storage and cached config
+            // are wiped, so stale data from an older build is never read.
+            if (VersionTracking.IsFirstLaunchEver || VersionTracking.IsFirstLaunchForCurrentVersion || VersionTracking.IsFirstLaunchForCurrentBuild)
+            {
+                // APP IS INSTALLED OR UPDATED
+                SecureStorage.RemoveAll();
+                SessionSettings.ConfigData = "";
+            }
+
+            #region INITIALISE
+            _containerBuilder = new ContainerBuilder();
+
+            _containerBuilder.RegisterType<AboutViewModel>();
+            _containerBuilder.RegisterType<AuditLogsViewModel>();
+            _containerBuilder.RegisterType<BaseViewModel>();
+            _containerBuilder.RegisterType<ContactViewModel>();
+            _containerBuilder.RegisterType<ForgottenPasswordViewModel>();
+            _containerBuilder.RegisterType<HelpViewModel>();
+            _containerBuilder.RegisterType<HoldingViewModel>();
+            _containerBuilder.RegisterType<HomeViewModel>();
+            _containerBuilder.RegisterType<LogInViewModel>();
+            _containerBuilder.RegisterType<SetSchoolViewModel>();
+            _containerBuilder.RegisterType<ChangePasswordViewModel>();
+            _containerBuilder.RegisterType<PreOrderDetailMenuViewModel>();
+            _containerBuilder.RegisterType<PreOrderDetailViewModel>();
+            _containerBuilder.RegisterType<PreOrderViewModel>();
+            _containerBuilder.RegisterType<TxnHistoryViewModel>();
+            _containerBuilder.RegisterType<UserDetailsViewModel>();
+
+            _containerBuilder.RegisterType<ApiServices_Accounts>().As<IApiServices_Accounts>();
+            _containerBuilder.RegisterType<ApiServices_User>().As<IApiServices_User>();
+            _containerBuilder.RegisterType<ApiServices_Menus>().As<IApiServices_Menus>();
+            _containerBuilder.RegisterType<ApiServices_PreOrder>().As<IApiServices_PreOrder>();
+            _containerBuilder.RegisterType<ApiServices_Logging>().As<IApiServices_Logging>();
+
+            _containerBuilder.RegisterType<LibraryCommands>().As<ILibraryCommands>();
+
+            var container = _containerBuilder.Build();
+            // The locator must be set before SetMainPage, because the timer callbacks resolve
+            // services through ServiceLocator.Current.
+            ServiceLocator.SetLocatorProvider(() => new AutofacServiceLocator(container));
+            #endregion
+
+            SessionSettings.System_AlertMessage = "";
+            SetMainPage(false);
+        }
+        protected override async void OnStart()
+        {
+            //
+            // POST OFFLINE DATA
+            //
+            try
+            {
+                // Offline logs are kept as a JSON list in settings and cleared only after the
+                // server confirms receipt. A failed post leaves them in place for the next start
+                // or resume.
+                if (SessionSettings.AuditLogging != null)
+                {
+                    // An empty string deserializes to null, so nothing is sent when there are no
+                    // logs.
+                    List<AuditServiceApiLogModel> bodyParam = JsonConvert.DeserializeObject<List<AuditServiceApiLogModel>>(SessionSettings.AuditLogging);
+                    if (bodyParam != null)
+                    {
+                        IApiServices_Logging apiRestService = new ApiServices_Logging();
+                        bool result = await apiRestService.AddErrorLoggingAsync(bodyParam);
+                        if (result)
+                        {
+                            SessionSettings.AuditLogging = "";
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                SessionSettings.AuditLogging = "";
+                string strMsg = ex.Message;
+            }
+        }
+        protected override void OnSleep()
+        {
+        }
+        protected override async void OnResume()
+        {
+            //
+            // POST OFFLINE DATA
+            //
+            try
+            {
+                if (SessionSettings.AuditLogging != null)
+                {
+                    List<AuditServiceApiLogModel> bodyParam = JsonConvert.DeserializeObject<List<AuditServiceApiLogModel>>(SessionSettings.AuditLogging);
+                    if (bodyParam != null)
+                    {
+                        IApiServices_Logging apiRestService = new ApiServices_Logging();
+                        bool result = await apiRestService.AddErrorLoggingAsync(bodyParam);
+                        if (result)
+                        {
+                            SessionSettings.AuditLogging = "";
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                SessionSettings.AuditLogging = "";
+                string strMsg = ex.Message;
+            }
+            // Called after posting logs so that config or login changes made while the app was in
+            // the background choose the page again.
+            SetMainPage(true);
+        }
+        private void SetMainPage(bool onResume)
+        {
+            try
+            {
+                // Every call starts new timers that fire straight away (due time 0). The read-only
+                // check runs every 10 ms, and the network check runs every 10 seconds.
+                _timer = new Timer(_ => { Common_NetworkAccess(); }, null, 0, 10000);
+                _isReadOnlyTimer = new Timer(_ => { Common_CheckBackEndCompletedFlag(); }, null, 0, 10);
+                
+                ILibraryCommands cmmd = new LibraryCommands();
+                
+                ConfigData = null;
+                if (SessionSettings.ConfigData != null && SessionSettings.ConfigData.Length > 0)
+                {
+                    ConfigData = JsonConvert.DeserializeObject<ConfigDataModel>(SessionSettings.ConfigData);
+                }
+                LoggedInUser = null;
+                if (SessionSettings.LoggedInUser != null && SessionSettings.LoggedInUser.Length > 0)
+                {
+                    LoggedInUser = JsonConvert.DeserializeObject<UserDataModel>(SessionSettings.LoggedInUser);
+                }
+
+                // Without stored config, a school URN and an updated time, the app treats the
+                // school as not set up. The refresh timers then fall back to a fixed 60-second
+                // period, and LoggedInUser is replaced by an empty model so later code can read
+                // its members without a null check.
+                if (ConfigData == null || SessionSettings.System_SchoolUrn == null || SessionSettings.System_SchoolUrn.Trim().Length == 0 || SessionSettings.System_UpdatedDateTime == null || SessionSettings.System_UpdatedDateTime.Trim().Length == 0)
+                {
+                    _refreshUserDataTimer = new Timer(_ => { Common_CheckRefreshUserData(); }, null, 0, 60000);
+                    _refreshConfigDataTimer = new Timer(_ => { Common_CheckRefreshConfigData(); }, null, 0, 60000);
+                    LoggedInUser = new UserDataModel();
+                    // A disabled system shows the holding page only when a school has already been
+                    // chosen. Otherwise the user must pick a school first.
+                    if (SessionSettings.System_IsDisabled)
+                    {
+                        if (SessionSettings.System_SchoolUrn != null && SessionSettings.System_SchoolUrn.Length > 0)
+                        {
+                            MainPage = new HoldingPage();
+                        }
+                        else
+                        {
+                            MainPage = new SetSchoolPage();
+                        }
+                    }                     
+                    else
+                    {
+                        MainPage = new SetSchoolPage();
+                    }
+                }
+                else
+                {
+                    // The guard is meant to give a minimum timeout of one minute, so the refresh
+                    // timers below tick every 60000 ms or more. Example: 20 minutes gives a period
+                    // of 20 * 60 * 1000 = 1,200,000 ms.
+                    if (ConfigData.School == null || ConfigData.School.SessionTimeOutMins <= 0)
+                    {
+                        ConfigData.School.SessionTimeOutMins = 1;
+                    }
+
+                    _refreshUserDataTimer = new Timer(_ => { Common_CheckRefreshUserData(); }, null, 0, (ConfigData.School.SessionTimeOutMins * 60 * 1000));
+                    _refreshConfigDataTimer = new Timer(_ => { Common_CheckRefreshConfigData(); }, null, 0, (ConfigData.School.SessionTimeOutMins * 60 * 1000));
+
+                    if (SessionSettings.System_IsDisabled)
+                    {
+                        if (SessionSettings.System_SchoolUrn != null && SessionSettings.System_SchoolUrn.Length > 0)
+                        {
+                            MainPage = new HoldingPage();
+                        }
+                        else
+                        {
+                            MainPage = new SetSchoolPage();
+                        }
+                    }
+                    else
+                    {
+                        if (LoggedInUser != null)
+                        {
+                            // A token is treated as valid until its expiry plus TimeOutMinutes.
+                            // Example: expiry 10:00 with 15 minutes allows use until 10:15.
+                            if (!String.IsNullOrEmpty(LoggedInUser.AccessToken) && (DateTime.Now < LoggedInUser.AccessTokenExpirationDate.AddMinutes(LoggedInUser.TimeOutMinutes)))
+                            {
+                                // On resume with a still-valid login, the current page is left as
+                                // it is, so the user keeps their place. In every other case a new
+                                // shell is built.
+                                if (!onResume)
+                                {
+                                    MainPage = new AppShell(cmmd);
+                                }
+                            }
+                            else
+                            {
+                                LoggedInUser = new UserDataModel();
+                                MainPage = new AppShell(cmmd);
+                            }
+                        }
+                        else
+                        {
+                            LoggedInUser = new UserDataModel();
+                            MainPage = new AppShell(cmmd);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                string strMsg = ex.Message;
+            }
+        }
+
+        private async void Common_NetworkAccess()
+        {
+            try
+            {
+                switch (Connectivity.NetworkAccess)
+                {
+                    case NetworkAccess.Internet:
+                        ConnectionStatus = "Connected to the Internet";
+                        IsVisible = false;
+                        break;
+                    case NetworkAccess.None:
+                        ConnectionStatus = "No Internet Connection";
+                        IsVisible = false;
+                        break;
+                    case NetworkAccess.ConstrainedInternet:
+                        ConnectionStatus = "Limited Internet Access";
+                        IsVisible = false;
+                        break;
+                    case NetworkAccess.Local:
+                        ConnectionStatus = "Local Internet Access";
+                        IsVisible = false;
+                        break;
+                    case NetworkAccess.Unknown:
+                        ConnectionStatus = "Internet Status Unknown";
+                        IsVisible = false;
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                 try
+                 {
+                        AuditServiceApiLogModel bodyParam = new AuditServiceApiLogModel
+                        {
+                             Name = "Common_NetworkAccess Error",
+                             UserId = LoggedInUser.UserID,
+                             UserCode = LoggedInUser.UserCode,
+                             Description = "Exception Error: " + ex.Message + " " + ex.StackTrace,
+                             Parameters = $"Connectivity.NetworkAccess: {Connectivity.NetworkAccess}",
+                             Guid = Guid.NewGuid().ToString(),
+                             DateTimeRecorded = DateTime.Now
+                        };
+                        var apiRestService = ServiceLocator.Current.GetInstance<IApiServices_Logging>();
+                        await apiRestService.AddErrorLoggingAsync(bodyParam);
+                 }
+                 catch (Exception ex2)
+                 {
+                     string strMsg = ex2.Message;
+                 }
+            }
+        }
+        private async void Common_CheckRefreshConfigData()
+        {
+            try
+            {
+                if (SessionSettings.System_SchoolUrn != null && SessionSettings.System_SchoolUrn.Trim().Length > 0 && SessionSettings.System_UpdatedDateTime != null && SessionSettings.System_UpdatedDateTime.Trim().Length > 0)
+                {
+                    IApiServices_Accounts apiRestService_Accounts = new ApiServices_Accounts(new ApiServices_Logging());
+                    ConfigData = await apiRestService_Accounts.GetConfigDataAsync(SessionSettings.System_SchoolUrn);
+                    if (ConfigData != null)
+                    {
+                        DateTime dt1 = default(DateTime);
+                        DateTime dtSetting = default(DateTime);
+                        if (DateTime.TryParse(SessionSettings.System_UpdatedDateTime.Trim(), out dt1))
+                        {
+                            dtSetting = new DateTime(dt1.Year, dt1.Month, dt1.Day, dt1.Hour, dt1.Minute, dt1.Second);
+                        }
+                        else
+                        {
+                            dtSetting = new DateTime(1900, 01, 01, 00, 00, 00);
+                        }
+
+                        DateTime dt2 = default(DateTime);
+                        DateTime dtConfig = default(DateTime);
+                        // Precondition: the server response must carry Permissions, otherwise this
+                        // throws and the outer catch silently skips the check until the next tick.
+                        if (DateTime.TryParse(ConfigData.Permissions.UpdatedDateTime.ToString().Trim(), out dt2))
+                        {
+                            dtConfig = new DateTime(dt2.Year, dt2.Month, dt2.Day, dt2.Hour, dt2.Minute, dt2.Second);
+                        }
+                        else
+                        {
+                            dtConfig = new DateTime(1900, 02, 02, 00, 00, 00);
+                        }
+
+                        // Both sides are truncated to whole seconds before comparing, so a
+                        // sub-second difference in the stored text never triggers a reload. An
+                        // unparseable stored value becomes 1 Jan 1900 and an unparseable server
+                        // value 2 Feb 1900, so if either fails to parse the dates differ and a
+                        // reload is forced.
+                        if (dtConfig != dtSetting)
+                        {
+                            //REFRESH
+                            SessionSettings.System_UpdatedDateTime = ConfigData.Permissions.UpdatedDateTime.ToString(); ;
+                            SessionSettings.System_IsDisabled = ConfigData.Permissions.IsDisabled;
+                            SessionSettings.System_IsDisabledMessageHtml = ConfigData.Permissions.IsDisabledMessageHtml;
+                            SessionSettings.System_IsDisabledUri = ConfigData.Permissions.IsDisabledUrl;
+                            SessionSettings.System_IsDisabledUriText = ConfigData.Permissions.IsDisabledUrlText;
+                            
+                            // The stored config and user are cleared, so SetMainPage sees no
+                            // ConfigData and falls back to the school selection or holding page.
+                            // The alert message is kept so that page can show why the reload
+                            // happened.
+                            SessionSettings.System_IsSchoolValid = false;
+                            SessionSettings.System_AlertMessage = ConfigData.School.UpdatedAlertMessage;
+                            SessionSettings.LoggedInUser = "";
+                            LoggedInUser = null;
+                            SessionSettings.ConfigData = "";
+                            ConfigData = null;
+                            PreOrders_Database = null;
+                            PreOrders_Session = null;
+
+                            // The timer fires on a thread-pool thread, so the page rebuild is
+                            // marshalled to the main thread. SetMainPage(true) creates fresh
+                            // timers without disposing the running ones, so each reload adds
+                            // another set of timers.
+                            Application.Current.Dispatcher.BeginInvokeOnMainThread(() => { SetMainPage(true); });
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                string strMsg = ex.Message;
+            }
+        }
+        private async void Common_CheckRefreshUserData()
+        {
+            try
+            {
+                if (LoggedInUser != null)
+                {
+                    if (!String.IsNullOrEmpty(LoggedInUser.AccessToken))
+                    {
+                        IApiServices_User apiRestService = new ApiServices_User(new ApiServices_Logging());
+                        // The server decides whether the user's data changed since
+                        // UpdatedDateTime. A true result logs the user out locally and rebuilds
+                        // the first screen, carrying the server's message.
+                        ResultModel UserChanged = await apiRestService.GetUserConfigChangedAsync(LoggedInUser.AccessToken, LoggedInUser.EstablishmentID, LoggedInUser.UserID, LoggedInUser.Email, LoggedInUser.UpdatedDateTime);
+                        // If the service returns null, the exception lands in the catch and the
+                        // check is skipped until the next tick.
+                        if (UserChanged.Result == true)
+                        {
+                            SessionSettings.LoggedInUser = "";
+                            LoggedInUser = null;
+                            PreOrders_Database = null;
+                            PreOrders_Session = null;
+                            SessionSettings.System_AlertMessage = UserChanged.Message;
+                            Application.Current.Dispatcher.BeginInvokeOnMainThread(() => { SetMainPage(true); });
+                        }
+                    }
+
+                }
+            }
+            catch (Exception ex)
+            {
+                string strMsg = ex.Message;
+            }
+        }
+        private void Common_CheckBackEndCompletedFlag()
+        {
+            try
+            {
+                //Readonly flag fix
+                if (!String.IsNullOrEmpty(SessionSettings.SubmittedDate))
+                {
+                    if (SessionSettings.IsReadOnly == true)
+                    {
+                        // The read-only state is reset once more than 5 seconds have passed since
+                        // the submission time. Any failure to parse the date is swallowed, so the
+                        // timer simply tries again 10 ms later.
+                        if ((DateTime.Now - Convert.ToDateTime(SessionSettings.SubmittedDate)).TotalSeconds > 5)
+                        {
+                            IsReadOnlyReset = true;
+                        }
+                    }
+                }
+            }
+            catch
+            {
+            }
+        }
+    }
+}

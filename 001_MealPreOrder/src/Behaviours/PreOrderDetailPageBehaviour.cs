@@ -1,0 +1,61 @@
+using MealPreOrder.Common;
+using MealPreOrder.Services;
+using MealPreOrder.ViewModels;
+using System;
+using Xamarin.Forms;
+
+namespace MealPreOrder.Behaviours
+{
+    /// <summary>
+    /// Loads the pre-order detail each time the page appears.
+    /// </summary>
+    class PreOrderDetailPageBehaviour : Behavior<ContentPage>
+    {
+        public static readonly BindableProperty MyPreOrderDetailProperty = BindableProperty.Create(propertyName: "MyPreOrderDetail", returnType: typeof(object), declaringType: typeof(PreOrderDetailPageBehaviour),
+            defaultValue: new object(), defaultBindingMode: BindingMode.OneWay);
+        public object MyPreOrderDetail
+        {
+            get { return GetValue(MyPreOrderDetailProperty); }
+            set { SetValue(MyPreOrderDetailProperty, value); }
+        }
+
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(string), declaringType: typeof(PreOrderDetailPageBehaviour),
+            defaultValue: "", defaultBindingMode: BindingMode.OneWay);
+        public Command MyCommand
+        {
+            get { return (Command)GetValue(MyCommandProperty); }
+            set { SetValue(MyCommandProperty, value); }
+        }
+
+        protected override void OnAttachedTo(ContentPage contentPage)
+        {
+            contentPage.Appearing += ContentPage_Appearing;
+            base.OnAttachedTo(contentPage);
+        }
+
+        protected override void OnDetachingFrom(ContentPage contentPage)
+        {
+            contentPage.Appearing -= ContentPage_Appearing;
+            base.OnDetachingFrom(contentPage);
+        }
+
+        private void ContentPage_Appearing(object sender, EventArgs e)
+        {
+            // The cast throws if the bound object is not a PreOrderDetailViewModel; only a null
+            // binding reaches the fallback.
+            PreOrderDetailViewModel _vm = (PreOrderDetailViewModel)MyPreOrderDetail;
+
+            if (_vm == null)
+            {
+                IApiServices_Logging _apilogging = new ApiServices_Logging();
+                IApiServices_PreOrder _apiPreOrder = new ApiServices_PreOrder(_apilogging);
+                // The fallback view model is given a null ILibraryCommands, so any code in it that
+                // calls LogOut must cope with null.
+                ILibraryCommands _libraryCommand = null;
+                _vm = new PreOrderDetailViewModel(apiLogging: _apilogging, apiPreOrder: _apiPreOrder, libraryCommand: _libraryCommand);
+            }
+
+            _vm?.LoadPreOrderDetailCommand.Execute(null);
+        }
+    }
+}

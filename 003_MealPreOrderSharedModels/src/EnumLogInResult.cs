@@ -1,0 +1,14 @@
+namespace MealPreOrder.Shared.Models
+{
+	/// <summary>
+	/// Starts at 1, so an uninitialised value (0) matches no result.
+	/// </summary>
+	public enum EnumLogInResult
+	{
+		LogInFalse = 1,
+		LogInTrue,
+		ResetPassword,
+		ResetPasswordPass,
+		ResetPasswordFail
+	}
+}
