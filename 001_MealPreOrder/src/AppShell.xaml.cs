@@ -1,4 +1,3 @@
-using Prism.Navigation;
 using System;
 using System.Linq;
 using Xamarin.Essentials;
@@ -6,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MealPreOrder.Common;
 using MealPreOrder.Views;
-using Prism.Navigation.Xaml;
 using MealPreOrder.Models;
 using Newtonsoft.Json;
 

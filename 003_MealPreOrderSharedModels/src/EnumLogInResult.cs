@@ -9,6 +9,15 @@ namespace MealPreOrder.Shared.Models
 		LogInTrue,
 		ResetPassword,
 		ResetPasswordPass,
-		ResetPasswordFail
+		ResetPasswordFail,
+		AccountIsLocked,
+
+		// The names the app uses, joined to the numbers the server sends.
+		Failure = LogInFalse,
+		Denied = LogInFalse,
+		SuccessLogIn = LogInTrue,
+		SuccessAndResetPassword = ResetPassword,
+		SuccessResetPassword = ResetPasswordPass,
+		ResetPasswordFailed = ResetPasswordFail
 	}
 }

@@ -13,6 +13,7 @@ namespace MealPreOrder.Shared.Models
 		ForgottenPassword,
         PreOrder,
         PreOrderMenu,
-        TransactionHistory
+        TransactionHistory,
+        PreOrderDetail
     }
 }

@@ -10,6 +10,12 @@ namespace MealPreOrder.Shared.Models
 		Daily,
 		Weekly,
 		Monthly,
-		Annually
+		Annually,
+		SpendLimit,
+		MealSpend,
+
+		// The names the app uses for existing members.
+		Unlimited = None,
+		Day = Daily
 	}
 }

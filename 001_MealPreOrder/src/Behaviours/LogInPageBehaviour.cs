@@ -50,7 +50,7 @@ namespace MealPreOrder.Behaviours
             {
                 ILibraryCommands _libraryCommand = new LibraryCommands();
                 IApiServices_Logging _apilogging = new ApiServices_Logging();
-                _vm = new LogInViewModel(apiServices: new ApiServices_Accounts(_apilogging), apiLogging: _apilogging, libraryCommand: _libraryCommand);
+                _vm = new LogInViewModel(apiServices_Accounts: new ApiServices_Accounts(_apilogging), apiServices_Logging: _apilogging, libraryCommands: _libraryCommand);
             }
 
             _vm?.LoadLogInCommand.Execute(null);

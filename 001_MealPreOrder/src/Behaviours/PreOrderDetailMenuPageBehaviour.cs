@@ -48,7 +48,7 @@ namespace MealPreOrder.Behaviours
             // never see its data.
             if (_vm == null)
             {
-                _vm = new PreOrderDetailMenuViewModel(apiLogging: new ApiServices_Logging());
+                _vm = new PreOrderDetailMenuViewModel(apiServices_Logging: new ApiServices_Logging());
             }
 
             _vm?.LoadPreOrderPageDetailMenuCommand.Execute(null);

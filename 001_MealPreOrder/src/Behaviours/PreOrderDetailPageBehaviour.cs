@@ -49,10 +49,7 @@ namespace MealPreOrder.Behaviours
             {
                 IApiServices_Logging _apilogging = new ApiServices_Logging();
                 IApiServices_PreOrder _apiPreOrder = new ApiServices_PreOrder(_apilogging);
-                // The fallback view model is given a null ILibraryCommands, so any code in it that
-                // calls LogOut must cope with null.
-                ILibraryCommands _libraryCommand = null;
-                _vm = new PreOrderDetailViewModel(apiLogging: _apilogging, apiPreOrder: _apiPreOrder, libraryCommand: _libraryCommand);
+                _vm = new PreOrderDetailViewModel(apiServices_Logging: _apilogging, apiServices_PreOrder: _apiPreOrder);
             }
 
             _vm?.LoadPreOrderDetailCommand.Execute(null);

@@ -57,7 +57,7 @@ namespace MealPreOrder.Behaviours
                 IApiServices_PreOrder _apiPreOrder = new ApiServices_PreOrder(_apilogging);
                 ILibraryCommands _libraryCommand = new LibraryCommands();
 
-                _vm = new PreOrderViewModel(apiLogging: _apilogging, apiMenus: _apiMenus, apiPreOrder: _apiPreOrder, libraryCommand: _libraryCommand);
+                _vm = new PreOrderViewModel(apiServices_Logging: _apilogging, apiServices_Menus: _apiMenus, apiServices_PreOrder: _apiPreOrder, libraryCommands: _libraryCommand);
             }
 
             _vm?.LoadPreOrderCommand.Execute(null);

@@ -51,7 +51,7 @@ namespace MealPreOrder.Behaviours
                 IApiServices_Logging _apilogging = new ApiServices_Logging();
                 IApiServices_PreOrder _apiPreOrder = new ApiServices_PreOrder(_apilogging);
                 ILibraryCommands _libraryCommand = new LibraryCommands();
-                _vm = new TxnHistoryViewModel(apiLogging: _apilogging, apiPreOrder: _apiPreOrder, libraryCommand: _libraryCommand);
+                _vm = new TxnHistoryViewModel(apiServices_Logging: _apilogging, apiServices_PreOrder: _apiPreOrder, libraryCommands: _libraryCommand);
             }
 
             _vm?.LoadTransactionHistoryPageCommand.Execute(null);

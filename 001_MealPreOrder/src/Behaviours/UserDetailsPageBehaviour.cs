@@ -52,7 +52,7 @@ namespace MealPreOrder.Behaviours
                 ILibraryCommands _libraryCommand = new LibraryCommands();
                 IApiServices_Logging _apilogging = new ApiServices_Logging();
                 IApiServices_User _apiUser = new ApiServices_User(_apilogging);
-                _vm = new UserDetailsViewModel(apiLogging: _apilogging, apiUser: _apiUser, libraryCommand: _libraryCommand);
+                _vm = new UserDetailsViewModel(apiServices_Logging: _apilogging, apiServices_User: _apiUser, libraryCommands: _libraryCommand);
             }
 
             _vm?.LoadUserDetailsCommand.Execute(null);

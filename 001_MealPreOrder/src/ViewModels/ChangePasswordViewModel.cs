@@ -118,6 +118,17 @@ namespace MealPreOrder.ViewModels
             }
         }
 
+        Color _submitBackColor;
+        public Color SubmitBackColor
+        {
+            get { return _submitBackColor; }
+            set
+            {
+                _submitBackColor = value;
+                NotifyPropertyChanged("SubmitBackColor");
+            }
+        }
+
         public bool ShowForgottenPassword
         {
             get { return App.ConfigData.Permissions.ShowForgottenPassword; }

@@ -118,7 +118,7 @@ namespace MealPreOrder.ViewModels
                         UserId = App.LoggedInUser.UserID,
                         UserCode = App.LoggedInUser.UserCode,
                         Description = "Exception Error: " + ex.Message + " " + ex.StackTrace,
-                        Parameters = $"Page Name: {EnumPage.ForgottenPasswordPage}",
+                        Parameters = $"Page Name: {EnumPage.ForgottenPassword}",
                         Guid = System.Guid.NewGuid().ToString(),
                         DateTimeRecorded = System.DateTime.Now,
                     };

@@ -72,7 +72,7 @@ namespace MealPreOrder.ViewModels
                         UserId = App.LoggedInUser.UserID,
                         UserCode = App.LoggedInUser.UserCode,
                         Description = "Exception Error: " + ex.Message + " " + ex.StackTrace,
-                        Parameters = $"Page Name: {EnumPage.AboutPage}",
+                        Parameters = $"Page Name: {EnumPage.About}",
                         Guid = System.Guid.NewGuid().ToString(),
                         DateTimeRecorded = System.DateTime.Now,
                     };

@@ -139,9 +139,9 @@ namespace MealPreOrder.ViewModels
         }
 
         /// <summary>
-        /// _submitBackColor is declared outside this file; the constructor sets its starting value
-        /// to gray.
+        /// The constructor sets its starting value to gray.
         /// </summary>
+        Color _submitBackColor;
         public Color SubmitBackColor
         {
             get { return _submitBackColor; }

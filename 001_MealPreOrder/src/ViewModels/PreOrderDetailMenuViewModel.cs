@@ -1,7 +1,6 @@
 using MealPreOrder.Models;
 using MealPreOrder.Services;
 using MealPreOrder.Shared.Models;
-using MealPreOrder.Shared.Services;
 using MvvmHelpers;
 using System;
 using System.Collections.ObjectModel;
@@ -470,7 +469,7 @@ namespace MealPreOrder.ViewModels
                         UserId = App.LoggedInUser.UserID,
                         UserCode = App.LoggedInUser.UserCode,
                         Description = $"Exception Error: {ex.Message} {ex.StackTrace}",
-                        Parameters = $"Page Name: {EnumPage.PreOrderDetailMenu}",
+                        Parameters = $"Page Name: {EnumPage.PreOrderMenu}",
                         Guid = Guid.NewGuid().ToString(),
                         DateTimeRecorded = DateTime.Now,
                     };

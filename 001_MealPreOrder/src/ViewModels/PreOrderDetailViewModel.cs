@@ -3,7 +3,6 @@ using MealPreOrder.Shared.Models;
 using MealPreOrder.Views;
 using MvvmHelpers;
 using Newtonsoft.Json;
-using Prism.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -525,7 +525,7 @@ namespace MealPreOrder.ViewModels
                         UserId = App.LoggedInUser.UserID,
                         UserCode = App.LoggedInUser.UserCode,
                         Description = $"Exception Error: {exc.Message} {exc.StackTrace}",
-                        Parameters = $"Page Name: {EnumPage.PreOrders_Page}",
+                        Parameters = $"Page Name: {EnumPage.PreOrder}",
                         Guid = Guid.NewGuid().ToString(),
                         DateTimeRecorded = DateTime.Now
 
