@@ -241,6 +241,21 @@ namespace MealPreOrder.ViewModels
 
         #endregion Alert Command
 
+        #region Constructor
+
+        public ContactViewModel(IApiServices_Accounts apiServices_Accounts, IApiServices_Logging apiServices_Logging)
+        {
+            ContactPage = new PageContactModel();
+            _submitBackColor = Color.Gray;
+
+            _apiServices_Accounts = apiServices_Accounts;
+            _apiServices_Logging = apiServices_Logging;
+
+            LoadContactCommand = new Command(async () => await ExecuteLoadContactCommandAsync());
+        }
+
+        #endregion Constructor
+
         #region Page Load
 
 
