@@ -1,0 +1,123 @@
+// Replacement for the school's backend (the real one can't be had here): starts the web server
+// over the in-memory state and maps the routes the app calls.
+//   bootstrap: /api/v1/GetSchoolUrnUrl, /api/v1/GetConfigData
+//   relay:     /relay/{urn}/<call>   (the SchoolRelayUrl handed out by GetConfigData)
+using MealPreOrder.Shared.Models;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Newtonsoft.Json;
+
+namespace MealPreOrder.Api
+{
+    public sealed class ApiServer : IAsyncDisposable
+    {
+        private readonly WebApplication _app;
+
+        /// <summary>The live in-memory state. Lock it (lock (State) { ... }) when changing it.</summary>
+        public ApiState State { get; }
+
+        /// <summary>The address the server listens on, e.g. "http://localhost:5080" (the bound port when 0 was asked).</summary>
+        public string BaseUrl { get; }
+
+        /// <summary>Shortcuts to the state's lists; lock State while reading them.</summary>
+        public List<SentMail> SentMails => State.SentMails;
+        public List<AuditServiceApiLogModel> ReceivedLogs => State.ReceivedLogs;
+
+        private ApiServer(WebApplication app, ApiState state, string baseUrl)
+        {
+            _app = app;
+            State = state;
+            BaseUrl = baseUrl;
+        }
+
+        /// <summary>Loads the data file and starts listening on url (e.g. "http://localhost:5080").</summary>
+        public static async Task<ApiServer> StartAsync(string url, string dataFile)
+        {
+            ApiState state = ApiState.Load(dataFile);
+
+            WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions
+            {
+                ContentRootPath = AppContext.BaseDirectory
+            });
+            builder.WebHost.UseUrls(url);
+            builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            builder.Logging.AddFilter("Microsoft.Hosting.Lifetime", LogLevel.Information);
+
+            WebApplication app = builder.Build();
+            var accounts = new AccountEndpoints(state);
+            var preOrders = new PreOrderEndpoints(state);
+
+            app.MapGet("/api/v1/GetSchoolUrnUrl", accounts.GetSchoolUrnUrl);
+            app.MapGet("/api/v1/GetConfigData", accounts.GetConfigData);
+
+            RouteGroupBuilder relay = app.MapGroup("/relay/{urn}");
+            relay.MapPost("/LogIn", accounts.LogIn);
+            relay.MapPost("/ForgottenPassword", accounts.ForgottenPassword);
+            relay.MapGet("/GetUserConfigChanged", accounts.GetUserConfigChanged);
+            relay.MapGet("/GetUser", accounts.GetUser);
+            relay.MapPost("/ChangePassword", accounts.ChangePassword);
+            relay.MapPost("/LogDeviceErrors", accounts.LogDeviceErrors);
+            relay.MapGet("/GetMenus", preOrders.GetMenus);
+            relay.MapGet("/GetPreOrders", preOrders.GetPreOrders);
+            relay.MapPost("/UpdatePreOrders", preOrders.UpdatePreOrders);
+            relay.MapGet("/GetTransactionHistory", preOrders.GetTransactionHistory);
+            relay.MapGet("/GetPreOrdersTransactionHistory", preOrders.GetPreOrdersTransactionHistory);
+
+            await app.StartAsync();
+
+            string baseUrl = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()?.Addresses.FirstOrDefault() ?? url;
+            Console.WriteLine($"MealPreOrder.Api (replacement backend) listening on {baseUrl}, data {Path.GetFullPath(dataFile)}");
+            return new ApiServer(app, state, baseUrl.TrimEnd('/'));
+        }
+
+        /// <summary>Completes when the server stops (Ctrl+C or StopAsync).</summary>
+        public Task WaitForShutdownAsync() => _app.WaitForShutdownAsync();
+
+        public Task StopAsync() => _app.StopAsync();
+
+        public async ValueTask DisposeAsync()
+        {
+            await _app.StopAsync();
+            await _app.DisposeAsync();
+        }
+
+        // ---- helpers shared by the endpoint classes ----
+
+        internal static IResult Json(object value) =>
+            Results.Content(JsonConvert.SerializeObject(value), "application/json");
+
+        /// <summary>The request body parsed with Newtonsoft; default(T) when it can't be read.</summary>
+        internal static async Task<T> ReadBodyAsync<T>(HttpRequest request)
+        {
+            try
+            {
+                using var reader = new StreamReader(request.Body);
+                string text = await reader.ReadToEndAsync();
+                return JsonConvert.DeserializeObject<T>(text);
+            }
+            catch (Exception)
+            {
+                return default;
+            }
+        }
+
+        /// <summary>
+        /// The user of the request's bearer token, or null when the token was not issued by this
+        /// server for this school or has expired. Call inside lock (state).
+        /// </summary>
+        internal static UserRecord Authenticate(ApiState state, SchoolRecord school, HttpRequest request)
+        {
+            string header = request.Headers.Authorization.ToString();
+            if (!header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
+                return null;
+            string token = header.Substring(7).Trim();
+            if (!state.Tokens.TryGetValue(token, out IssuedToken issued)
+                || issued.SchoolUrn != school.Urn
+                || !issued.IsValid(DateTime.Now))
+                return null;
+            return school.Users.FirstOrDefault(u => u.Id == issued.UserRecordId);
+        }
+
+        internal static IResult Unauthorized() => Results.StatusCode(StatusCodes.Status401Unauthorized);
+    }
+}
