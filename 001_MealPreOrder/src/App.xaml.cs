@@ -276,6 +276,8 @@ namespace MealPreOrder
 
                     if (SessionSettings.System_IsDisabled)
                     {
+                        // The holding page's menu bar reads the user, so it gets the empty model.
+                        LoggedInUser = new UserDataModel();
                         if (SessionSettings.System_SchoolUrn != null && SessionSettings.System_SchoolUrn.Length > 0)
                         {
                             MainPage = new HoldingPage();

@@ -282,9 +282,8 @@ namespace MealPreOrder.Device
             text.AppendLine($"=== {page?.Title} ===");
             if (App.MainPage is Shell shell && page != null && page.Navigation.ModalStack.Count == 0)
                 text.AppendLine("Menu: " + string.Join(" | ", shell.Items.Select(x => x == shell.CurrentItem ? $"<{x.Title}>" : x.Title)));
-            if (page != null)
-                foreach (var item in Items(page).Where(x => x.Text != null))
-                    text.AppendLine(item.Text);
+            foreach (var item in Items(page).Where(x => x.Text != null))
+                text.AppendLine(item.Text);
             foreach (var alert in _alerts)
                 text.AppendLine(AlertText(alert));
             text.Append("=== end ===");
@@ -325,7 +324,8 @@ namespace MealPreOrder.Device
         {
             var items = new List<ScreenItem>();
             string lastLabel = null;
-            Walk(page, items, ref lastLabel, "", null);
+            if (page != null)
+                Walk(page, items, ref lastLabel, "", null);
             return items;
         }
 
@@ -367,10 +367,12 @@ namespace MealPreOrder.Device
                     items.Add(new ScreenItem { Name = image, Text = $"{indent}[{image}]{Disabled(imageButton)}", Enabled = imageButton.IsEnabled, Tappable = true, Tap = imageButton.SendClicked });
                     return;
                 case Switch toggle:
-                    items.Add(new ScreenItem { Name = lastLabel, Text = $"{indent}[{(toggle.IsToggled ? "on" : "off")}] {lastLabel}", Field = toggle, Enabled = toggle.IsEnabled });
+                    string toggleName = SiblingLabel(toggle) ?? lastLabel;
+                    items.Add(new ScreenItem { Name = toggleName, Text = $"{indent}[{(toggle.IsToggled ? "on" : "off")}] {toggleName}", Field = toggle, Enabled = toggle.IsEnabled });
                     return;
                 case CheckBox checkBox:
-                    items.Add(new ScreenItem { Name = lastLabel, Text = $"{indent}[{(checkBox.IsChecked ? "x" : " ")}] {lastLabel}", Field = checkBox, Enabled = checkBox.IsEnabled });
+                    string checkName = SiblingLabel(checkBox) ?? lastLabel;
+                    items.Add(new ScreenItem { Name = checkName, Text = $"{indent}[{(checkBox.IsChecked ? "x" : " ")}] {checkName}", Field = checkBox, Enabled = checkBox.IsEnabled });
                     return;
                 case Picker picker:
                     string selected = picker.SelectedItem == null ? "" : picker.ItemDisplayBinding == null ? picker.SelectedItem.ToString() : DisplayOf(picker, picker.SelectedItem);
@@ -445,6 +447,16 @@ namespace MealPreOrder.Device
                 if (items.Count > first && items[first].Text != null)
                     items[first].Text = indent + "* " + items[first].Text.Substring(Math.Min(items[first].Text.Length, indent.Length + 2));
             }
+        }
+
+        /// <summary>A switch or check box is named by the label beside it in its row.</summary>
+        private static string SiblingLabel(View view)
+        {
+            var row = view.Parent as StackLayout;
+            if (row == null || row.Orientation != StackOrientation.Horizontal)
+                return null;
+            var label = row.Children.OfType<Label>().FirstOrDefault(x => x.IsVisible);
+            return label == null ? null : LabelText(label);
         }
 
         private static string DisplayOf(Picker picker, object item)

@@ -403,6 +403,10 @@ namespace MealPreOrder.ViewModels
                     // Permissions must be present in the looked-up configuration or this throws,
                     // because the command has no error handling.
                     SessionSettings.System_UpdatedDateTime = SetSchoolPage.ConfigData.Permissions.UpdatedDateTime.ToString();
+                    SessionSettings.System_IsDisabled = SetSchoolPage.ConfigData.Permissions.IsDisabled;
+                    SessionSettings.System_IsDisabledMessageHtml = SetSchoolPage.ConfigData.Permissions.IsDisabledMessageHtml;
+                    SessionSettings.System_IsDisabledUri = SetSchoolPage.ConfigData.Permissions.IsDisabledUrl;
+                    SessionSettings.System_IsDisabledUriText = SetSchoolPage.ConfigData.Permissions.IsDisabledUrlText;
                     // The whole configuration is stored as JSON, so it can be restored on the next
                     // start without another lookup.
                     SessionSettings.ConfigData = JsonConvert.SerializeObject(SetSchoolPage.ConfigData);

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using MealPreOrder.Api;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MealPreOrder.Tests
+{
+    /// <summary>
+    /// A run as a user makes it: the replacement server on the address the app's settings name,
+    /// started on its data file, and the app on the device stand-in with a new data folder.
+    /// </summary>
+    public sealed class AppSession : IAsyncLifetime
+    {
+        public ApiServer Server { get; private set; }
+
+        public PhoneProcess Phone { get; private set; }
+
+        public async Task InitializeAsync()
+        {
+            Server = await ApiServer.StartAsync("http://localhost:5080", Path.Combine(AppContext.BaseDirectory, "data.json"));
+            Phone = new PhoneProcess(Directory.CreateTempSubdirectory("mealpreorder-device-").FullName);
+        }
+
+        /// <summary>Quits the app and starts it again on the same device.</summary>
+        public string Restart()
+        {
+            Phone.Dispose();
+            Phone = new PhoneProcess(Phone.DataFolder);
+            return Phone.Screen;
+        }
+
+        /// <summary>Sets the school as a new user does on the Set School page.</summary>
+        public string SetSchool(string urn)
+        {
+            Phone.Do("type School URN " + urn);
+            Phone.Do("tap Find School");
+            Phone.Do("answer Yes");
+            return Phone.Do("tap Confirm this school and continue to log in?");
+        }
+
+        /// <summary>Sets the open school and logs in from the Log In page.</summary>
+        public string LogIn(string email, string password)
+        {
+            SetSchool("100001");
+            Phone.Do("menu Log In");
+            Phone.Do("type Email " + email);
+            Phone.Do("type Password " + password);
+            return Phone.Do("tap Log In");
+        }
+
+        public async Task DisposeAsync()
+        {
+            Phone?.Dispose();
+            if (Server != null)
+                await Server.DisposeAsync();
+        }
+    }
+}
