@@ -72,7 +72,7 @@ namespace MealPreOrder.Views.UserControls
 
                     if (!App.LoggedInUser.ShowUserDetails)
                     {
-                        IB_Home.IsVisible = false;
+                        IB_UserDetails.IsVisible = false;
                     }
 
                     if (!App.LoggedInUser.ShowPreOrders)
