@@ -34,6 +34,10 @@ namespace MealPreOrder.ViewModels
 
         private bool _isDirtyFlag = false;
 
+        // Held so the read-only poll below lives as long as the view model; an unreferenced timer
+        // is collected and stops.
+        private readonly Timer _timer;
+
         #endregion
 
 
@@ -140,6 +144,7 @@ namespace MealPreOrder.ViewModels
                                                             await Application.Current.MainPage.DisplayAlert("Select Pre-order Meal", "There has been an error", "Close");
                                                         }
 
+                                                        IsBusy = false;
                                                     });
 
         public ICommand SubmitAllPreOrdersCommand => new Command(async () =>
@@ -318,7 +323,7 @@ namespace MealPreOrder.ViewModels
         {
             // Polls Common_CheckBackEndCompletedFlag every 10 milliseconds from the moment of
             // construction, on a thread-pool thread rather than the UI thread.
-            var timer = new Timer(_ =>
+            _timer = new Timer(_ =>
             {
                 Common_CheckBackEndCompletedFlag();
             }, null, 0, 10);  // every 10 milliseconds

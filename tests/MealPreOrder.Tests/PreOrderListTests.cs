@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace MealPreOrder.Tests
+{
+    public class PreOrderListTests : IAsyncLifetime
+    {
+        private readonly AppSession _session = new AppSession();
+
+        public async Task InitializeAsync()
+        {
+            await _session.InitializeAsync();
+            // Only the first school day of the window is past its cut-off, whatever the weekday.
+            lock (_session.Server.State)
+            {
+                var school = _session.Server.State.FindSchool("100001");
+                school.PreOrderCutOffDays = (school.WindowDates(DateTime.Today)[0] - DateTime.Today).Days + 1;
+            }
+            _session.LogIn("parent@example.org", "Parent123");
+        }
+
+        public Task DisposeAsync() => _session.DisposeAsync();
+
+        private PhoneProcess Phone => _session.Phone;
+
+        [Fact]
+        public void TheListShowsEachComingDateWithItsMealAndTheBalances()
+        {
+            string screen = Phone.Do("menu Pre-order Meal").Replace("\r", "");
+
+            Assert.Contains("£19.95\nAvailable Balance\n£12.95\nEstimated Balance", screen);
+            Assert.Contains("You don't have any unsaved changes.", screen);
+            // The first date is past its cut-off: its meal shows, with no button.
+            Assert.Matches(@"Total: £3\.20\n\w+day \d+\w\w \w+ \d{4}\nPre-order your meal now\nTotal: £\?\.\?\?\n\[Add\]", screen);
+            Assert.Contains("1\nx Roast Chicken Dinner\n£2.60\n1\nx Fruit Crumble and Custard\n£0.90\nTotal: £3.50\n[Edit]\n[Delete]", screen);
+            Assert.Equal(3, screen.Split('\n').Count(x => x == "[Delete]"));
+        }
+
+        [Fact]
+        public void ADeletedMealIsSubmittedAndTheListIsReadOnlyUntilProcessed()
+        {
+            Phone.Do("menu Pre-order Meal");
+            Assert.Contains("No submission because no pre-order updates have been detected", Phone.Do("tap Submit All"));
+            Phone.Do("answer Close");
+
+            Phone.Do("tap Delete");
+            Assert.Contains("Pre-orders total will be REFUNDED £3.50", Phone.Do("answer Yes"));
+            Assert.Contains("£3.50 CREDIT", Phone.Do("tap Submit All"));
+            string screen = Phone.Do("answer Yes").Replace("\r", "");
+            Assert.Contains("£23.45\nAvailable Balance\n£16.45\nEstimated Balance", screen);
+            Assert.DoesNotContain("Roast Chicken Dinner", screen);
+
+            Assert.Contains("In ReadOnly Mode", Phone.Do("tap Delete"));
+            Phone.Do("answer Close");
+            Assert.Contains("In ReadOnly Mode", Phone.Do("tap Edit"));
+            Phone.Do("answer Close");
+            Phone.Do("wait 6");
+            Assert.Contains("[Update]", Phone.Do("tap Edit"));
+
+            _session.Restart();
+            Assert.Contains("£23.45\nAvailable Balance", Phone.Do("menu Pre-order Meal").Replace("\r", ""));
+        }
+
+        [Fact]
+        public void ResetAllPutsTheListBackToTheServersCopy()
+        {
+            Phone.Do("menu Pre-order Meal");
+            Phone.Do("tap Delete");
+            Assert.Contains("REFUNDED £3.50", Phone.Do("answer Yes"));
+
+            Assert.Contains("Confirm you wish to reset all your pre-order changes?", Phone.Do("tap Reset All"));
+            string screen = Phone.Do("answer Yes").Replace("\r", "");
+
+            Assert.Contains("You don't have any unsaved changes.", screen);
+            Assert.Contains("1\nx Roast Chicken Dinner", screen);
+        }
+    }
+}
