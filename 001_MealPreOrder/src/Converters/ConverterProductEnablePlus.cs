@@ -24,8 +24,8 @@ namespace MealPreOrder.Converters
                         {
                             bool limitToInHand = (bool)values[2];
 
-                            // With the flag on, plus stays enabled only while quantity is below
-                            // the in-hand value. At 5 of 5 it is disabled.
+                            // With the flag on, plus stays enabled while quantity is within
+                            // the in-hand value, as the view models allow. At 5 of 5 it is enabled.
                             if (limitToInHand)
                             {
                                 // Both must be boxed decimals. A boxed int throws and falls back
@@ -33,7 +33,7 @@ namespace MealPreOrder.Converters
                                 decimal inHandValue = (decimal)values[1];
                                 decimal quantity = (decimal)values[0];
 
-                                if (quantity < inHandValue)
+                                if (quantity <= inHandValue)
                                 {
                                     return true;
                                 }

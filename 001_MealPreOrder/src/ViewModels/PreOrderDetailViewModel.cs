@@ -253,12 +253,12 @@ namespace MealPreOrder.ViewModels
                             // IsBusy is cleared first, or the reload below would return straight
                             // away on its busy check.
                             IsBusy = false;
-                            // After a reset, the stored copy becomes the working meal and its
-                            // total is shown.
-                            App.SelectedMeal = App.DatabaseMeal;
+                            // After a reset, a copy of the stored meal becomes the working meal
+                            // and its total is shown; the stored meal itself is left as it is.
+                            App.SelectedMeal = JsonConvert.DeserializeObject<PreOrderMealData>(JsonConvert.SerializeObject(App.DatabaseMeal));
                             Total = App.DatabaseMeal.Total;
 
-                            await ExecuteLoadPreOrderDetailCommandAsync(App.DatabaseMeal);
+                            await ExecuteLoadPreOrderDetailCommandAsync(App.SelectedMeal);
                         }
                         else
                         {

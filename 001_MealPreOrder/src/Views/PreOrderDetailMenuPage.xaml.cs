@@ -166,7 +166,7 @@ namespace MealPreOrder.Views
             pageHeader.SetValue(UcPageHeaderWithBalance.MyIsLoggedInProperty, true);
             pageHeader.SetValue(UcPageHeaderWithBalance.MyShowLogoImageProperty, false);
             pageHeader.SetValue(UcPageHeaderWithBalance.MyHeadingLine1Property, "Pre-order Meals - Product Menu");
-            pageHeader.SetBinding(UcPageHeaderWithBalance.MyHeadingLine2Property, new Binding("PreOrderDate", converter: converterPreOrderDateString));
+            pageHeader.SetBinding(UcPageHeaderWithBalance.MyHeadingLine2Property, new Binding("PreOrderDate", BindingMode.OneWay, converter: converterPreOrderDateString));
             pageHeader.SetBinding(UcPageHeaderWithBalance.MyFormattedBalanceProperty, "PreOrderDetailMenuPage.FormattedBalance");
             pageHeader.SetBinding(UcPageHeaderWithBalance.MyFormattedBalanceLabelProperty, "PreOrderDetailMenuPage.FormattedBalanceLabel");
             pageHeader.SetBinding(UcPageHeaderWithBalance.MyFormattedAvailableProperty, "PreOrderDetailMenuPage.FormattedAvailable");
