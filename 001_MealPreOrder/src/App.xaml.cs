@@ -381,9 +381,11 @@ namespace MealPreOrder
                 if (SessionSettings.System_SchoolUrn != null && SessionSettings.System_SchoolUrn.Trim().Length > 0 && SessionSettings.System_UpdatedDateTime != null && SessionSettings.System_UpdatedDateTime.Trim().Length > 0)
                 {
                     IApiServices_Accounts apiRestService_Accounts = new ApiServices_Accounts(new ApiServices_Logging());
-                    ConfigData = await apiRestService_Accounts.GetConfigDataAsync(SessionSettings.System_SchoolUrn);
-                    if (ConfigData != null)
+                    // A failed fetch gives null, which must not replace the config the pages read.
+                    ConfigDataModel configData = await apiRestService_Accounts.GetConfigDataAsync(SessionSettings.System_SchoolUrn);
+                    if (configData != null)
                     {
+                        ConfigData = configData;
                         DateTime dt1 = default(DateTime);
                         DateTime dtSetting = default(DateTime);
                         if (DateTime.TryParse(SessionSettings.System_UpdatedDateTime.Trim(), out dt1))

@@ -37,7 +37,7 @@ namespace MealPreOrder.Device
         {
             _mainThread.Crashed += ex => _write("!!! The app stopped on an uncaught error: " + ex);
             _mainThread.AfterWork += ShowCurrentPage;
-            _mainThread.Invoke(() =>
+            string crash = OnMain(() =>
             {
                 Xamarin.Forms.Device.PlatformServices = new PlatformServices(_mainThread, Show);
                 Xamarin.Forms.Device.SetIdiom(TargetIdiom.Phone);
@@ -53,7 +53,10 @@ namespace MealPreOrder.Device
                 new MealPreOrder.App();
                 ShowCurrentPage();
                 App.SendStart();
+                return null;
             });
+            if (crash != null)
+                _write(crash);
             return Settle();
         }
 
@@ -95,7 +98,14 @@ namespace MealPreOrder.Device
         private string OnMain(Func<string> command)
         {
             string result = null;
-            _mainThread.Invoke(() => result = command());
+            try
+            {
+                _mainThread.Invoke(() => result = command());
+            }
+            catch (InvalidOperationException ex)
+            {
+                result = "!!! The app stopped on an uncaught error: " + ex.InnerException;
+            }
             return result;
         }
 
@@ -391,6 +401,8 @@ namespace MealPreOrder.Device
 
         private void WalkList(ListView listView, List<ScreenItem> items, ref string lastLabel, string indent)
         {
+            if (listView.Header is Element header)
+                Walk(header, items, ref lastLabel, indent, null);
             var templated = ((ITemplatedItemsView<Cell>)listView).TemplatedItems;
             if (listView.IsGroupingEnabled)
             {
@@ -407,6 +419,8 @@ namespace MealPreOrder.Device
                 for (int i = 0; i < templated.Count; i++)
                     WalkCell(templated[i], listView, i, items, ref lastLabel, indent);
             }
+            if (listView.Footer is Element footer)
+                Walk(footer, items, ref lastLabel, indent, null);
         }
 
         private void WalkCell(Cell cell, ListView listView, int index, List<ScreenItem> items, ref string lastLabel, string indent)

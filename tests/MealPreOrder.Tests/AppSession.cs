@@ -20,8 +20,20 @@ namespace MealPreOrder.Tests
 
         public async Task InitializeAsync()
         {
-            Server = await ApiServer.StartAsync("http://localhost:5080", Path.Combine(AppContext.BaseDirectory, "data.json"));
+            await StartServerAsync();
             Phone = new PhoneProcess(Directory.CreateTempSubdirectory("mealpreorder-device-").FullName);
+        }
+
+        /// <summary>Starts the server on its data file: a server started again has forgotten what was done.</summary>
+        public async Task StartServerAsync()
+        {
+            Server = await ApiServer.StartAsync("http://localhost:5080", Path.Combine(AppContext.BaseDirectory, "data.json"));
+        }
+
+        public async Task StopServerAsync()
+        {
+            await Server.DisposeAsync();
+            Server = null;
         }
 
         /// <summary>Quits the app and starts it again on the same device.</summary>

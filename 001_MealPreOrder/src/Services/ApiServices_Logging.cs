@@ -96,7 +96,7 @@ namespace MealPreOrder.Services
         }
         
         /// <summary>
-        /// Sends a batch, typically reports read back from local storage, in one request.
+        /// Sends the reports read back from local storage in one request.
         /// </summary>
         public async Task<bool> AddErrorLoggingAsync(List<AuditServiceApiLogModel> ErrorLogs)
         {
@@ -140,21 +140,17 @@ namespace MealPreOrder.Services
                     Result = false;
                 }
 
+                // The batch is the stored list itself, so a failed send leaves it stored as it
+                // is rather than storing it a second time.
                 if (Result)
                 {
                     SessionSettings.AuditLogging = "";
-                }
-                else
-                {
-                    AddErrorsLogs(ErrorLogs);
                 }
             }
             catch (Exception ex)
             {
                 var msg = ex.Message;
                 Result = false;
-
-                AddErrorsLogs(ErrorLogs);
             }
 
             return Result;

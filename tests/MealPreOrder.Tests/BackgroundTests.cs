@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace MealPreOrder.Tests
+{
+    public class BackgroundTests : IAsyncLifetime
+    {
+        private readonly AppSession _session = new AppSession();
+
+        public async Task InitializeAsync()
+        {
+            await _session.InitializeAsync();
+            _session.LogIn("parent@example.org", "Parent123");
+        }
+
+        public Task DisposeAsync() => _session.DisposeAsync();
+
+        private PhoneProcess Phone => _session.Phone;
+
+        private string[] ReceivedLogNames()
+        {
+            lock (_session.Server.State)
+                return _session.Server.ReceivedLogs.Select(x => x.Name).ToArray();
+        }
+
+        private string AddSimulatedError()
+        {
+            string before = Phone.Do("tap Add Simulated Error");
+            string after = Phone.Do("answer Yes");
+            return Regex.Matches(after, @"Error \d+").Select(x => x.Value).Except(Regex.Matches(before, @"Error \d+").Select(x => x.Value)).Single();
+        }
+
+        [Fact]
+        public void AuditLogsAreListedSubmittedAndDeleted()
+        {
+            Phone.Do("menu Audit Logs");
+            string first = AddSimulatedError();
+            string second = AddSimulatedError();
+            Assert.Contains(first, Phone.Screen);
+
+            Phone.Do("tap Summit ALL Errors To Backend");
+            string screen = Phone.Do("answer Yes");
+            Assert.Equal(new[] { first, second }, ReceivedLogNames());
+            Assert.DoesNotMatch(@"Error \d+", screen);
+
+            AddSimulatedError();
+            Phone.Do("tap Delete ALL Errors");
+            Assert.DoesNotMatch(@"Error \d+", Phone.Do("answer Yes"));
+        }
+
+        [Fact]
+        public void KeptLogsArePostedOnResumeAndKeptOnceWhileTheServerIsDown()
+        {
+            Phone.Do("menu Audit Logs");
+            string posted = AddSimulatedError();
+            Phone.Do("sleep");
+            Phone.Do("resume");
+            Assert.Contains(posted, ReceivedLogNames());
+
+            _session.StopServerAsync().Wait();
+            string kept = AddSimulatedError();
+            Phone.Do("sleep");
+            Phone.Do("resume");
+            _session.Restart();
+            Assert.Single(Regex.Matches(Phone.Do("menu Audit Logs"), kept + "\\b"));
+
+            _session.StartServerAsync().Wait();
+            Phone.Do("resume");
+            Assert.Single(ReceivedLogNames(), kept);
+            _session.Restart();
+            Assert.DoesNotContain(kept, Phone.Do("menu Audit Logs"));
+        }
+
+        [Fact]
+        public void AChangedSchoolSendsTheAppBackToTheSchoolPageOrTheHoldingPage()
+        {
+            lock (_session.Server.State)
+            {
+                var school = _session.Server.State.FindSchool("100001");
+                school.Permissions.UpdatedDateTime = DateTime.Now;
+                school.UpdatedAlertMessage = "The school has moved its meal times.";
+            }
+            Phone.Do("sleep");
+            string screen = Phone.Do("resume");
+            Assert.Contains("The school has moved its meal times.", screen);
+            Assert.Contains("[Find School]", screen);
+
+            Phone.Do("answer Close");
+            lock (_session.Server.State)
+            {
+                var school = _session.Server.State.FindSchool("100001");
+                school.Permissions.UpdatedDateTime = DateTime.Now.AddMinutes(1);
+                school.Permissions.IsDisabled = true;
+                school.Permissions.IsDisabledMessageHtml = "Pre-ordering is closed for the holidays.";
+            }
+            Phone.Do("sleep");
+            Assert.Contains("Pre-ordering is closed for the holidays.", Phone.Do("resume"));
+        }
+
+        [Fact]
+        public void AChangedUserIsLoggedOutWithTheServersMessage()
+        {
+            lock (_session.Server.State)
+                _session.Server.State.FindSchool("100001").FindUserByEmail("parent@example.org").UpdatedDateTime = DateTime.Now;
+            Phone.Do("sleep");
+            string screen = Phone.Do("resume");
+
+            Assert.Contains("*** Alert: Alert Message ***", screen);
+            Assert.Contains("Menu: Home | Contact | <Log In>", screen);
+        }
+    }
+}
