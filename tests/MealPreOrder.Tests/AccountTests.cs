@@ -4,20 +4,12 @@ using Xunit;
 
 namespace MealPreOrder.Tests
 {
-    public class AccountTests : IAsyncLifetime
+    public class AccountTests : AppSession
     {
-        private readonly AppSession _session = new AppSession();
-
-        public Task InitializeAsync() => _session.InitializeAsync();
-
-        public Task DisposeAsync() => _session.DisposeAsync();
-
-        private PhoneProcess Phone => _session.Phone;
-
         [Fact]
         public void LogInRebuildsTheShellForTheUsersPages()
         {
-            string screen = _session.LogIn("parent@example.org", "Parent123");
+            string screen = LogIn("parent@example.org", "Parent123");
 
             Assert.Contains("Menu: <Home> | Your Details | Pre-order Meal | Transaction History | Audit Logs | Contact | Change Password | Log Out | Reset School | About | Help", screen);
         }
@@ -25,7 +17,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void RefusedLogInShowsTheErrorDialogAndClosingItClearsTheForm()
         {
-            _session.SetSchool("100001");
+            SetSchool("100001");
             Phone.Do("menu Log In");
             Phone.Do("type Email parent.example.org");
             Assert.Contains("Invalid Email", Phone.Screen);
@@ -45,7 +37,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void ForcedNewPasswordMustKeepTheRuleAndReplacesTheOldOne()
         {
-            string screen = _session.LogIn("reset@example.org", "Reset123");
+            string screen = LogIn("reset@example.org", "Reset123");
             Assert.Contains("[New Password: ]", screen);
 
             Phone.Do("type New Password newpass");
@@ -71,7 +63,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void LogOutAsksFirstAndRememberMeKeepsTheForm()
         {
-            _session.SetSchool("100001");
+            SetSchool("100001");
             Phone.Do("menu Log In");
             Phone.Do("type Email parent@example.org");
             Phone.Do("type Password Parent123");
@@ -97,7 +89,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void ForgottenPasswordMailsAKnownUserAndSaysSoForAnUnknownOne()
         {
-            _session.SetSchool("100001");
+            SetSchool("100001");
             Phone.Do("menu Forgotten Password");
             Phone.Do("type Email nobody.example.org");
             Assert.Contains("[Submit] (disabled)", Phone.Screen);
@@ -108,8 +100,8 @@ namespace MealPreOrder.Tests
 
             Phone.Do("type Email parent@example.org");
             Assert.Contains("A temporary password has been emailed to parent@example.org.", Phone.Do("tap Submit"));
-            lock (_session.Server.State)
-                Assert.Equal("parent@example.org", _session.Server.SentMails.Single().To);
+            lock (Server.State)
+                Assert.Equal("parent@example.org", Server.SentMails.Single().To);
         }
     }
 }

@@ -9,16 +9,26 @@ using Xunit;
 namespace MealPreOrder.Tests
 {
     /// <summary>
-    /// A run as a user makes it: the replacement server on the address the app's settings name,
+    /// The base of the tests: a run as a user makes it: the replacement server on the address the app's settings name,
     /// started on its data file, and the app on the device stand-in with a new data folder.
     /// </summary>
-    public sealed class AppSession : IAsyncLifetime
+    public abstract class AppSession : IAsyncLifetime
     {
         public ApiServer Server { get; private set; }
 
         public PhoneProcess Phone { get; private set; }
 
-        public async Task InitializeAsync()
+        /// <summary>Makes only the first school day of the pre-order window past its cut-off, whatever the weekday.</summary>
+        public void CutOffFirstSchoolDay()
+        {
+            lock (Server.State)
+            {
+                var school = Server.State.FindSchool("100001");
+                school.PreOrderCutOffDays = (school.WindowDates(DateTime.Today)[0] - DateTime.Today).Days + 1;
+            }
+        }
+
+        public virtual async Task InitializeAsync()
         {
             await StartServerAsync();
             Phone = new PhoneProcess(Directory.CreateTempSubdirectory("mealpreorder-device-").FullName);
@@ -66,6 +76,8 @@ namespace MealPreOrder.Tests
         public async Task DisposeAsync()
         {
             Phone?.Dispose();
+            if (Phone != null)
+                Directory.Delete(Phone.DataFolder, true);
             if (Server != null)
                 await Server.DisposeAsync();
         }

@@ -6,24 +6,18 @@ using Xunit;
 
 namespace MealPreOrder.Tests
 {
-    public class BackgroundTests : IAsyncLifetime
+    public class BackgroundTests : AppSession
     {
-        private readonly AppSession _session = new AppSession();
-
-        public async Task InitializeAsync()
+        public override async Task InitializeAsync()
         {
-            await _session.InitializeAsync();
-            _session.LogIn("parent@example.org", "Parent123");
+            await base.InitializeAsync();
+            LogIn("parent@example.org", "Parent123");
         }
-
-        public Task DisposeAsync() => _session.DisposeAsync();
-
-        private PhoneProcess Phone => _session.Phone;
 
         private string[] ReceivedLogNames()
         {
-            lock (_session.Server.State)
-                return _session.Server.ReceivedLogs.Select(x => x.Name).ToArray();
+            lock (Server.State)
+                return Server.ReceivedLogs.Select(x => x.Name).ToArray();
         }
 
         private string AddSimulatedError()
@@ -52,7 +46,7 @@ namespace MealPreOrder.Tests
         }
 
         [Fact]
-        public void KeptLogsArePostedOnResumeAndKeptOnceWhileTheServerIsDown()
+        public async Task KeptLogsArePostedOnResumeAndKeptOnceWhileTheServerIsDown()
         {
             Phone.Do("menu Audit Logs");
             string posted = AddSimulatedError();
@@ -60,26 +54,26 @@ namespace MealPreOrder.Tests
             Phone.Do("resume");
             Assert.Contains(posted, ReceivedLogNames());
 
-            _session.StopServerAsync().Wait();
+            await StopServerAsync();
             string kept = AddSimulatedError();
             Phone.Do("sleep");
             Phone.Do("resume");
-            _session.Restart();
+            Restart();
             Assert.Single(Regex.Matches(Phone.Do("menu Audit Logs"), kept + "\\b"));
 
-            _session.StartServerAsync().Wait();
+            await StartServerAsync();
             Phone.Do("resume");
             Assert.Single(ReceivedLogNames(), kept);
-            _session.Restart();
+            Restart();
             Assert.DoesNotContain(kept, Phone.Do("menu Audit Logs"));
         }
 
         [Fact]
         public void AChangedSchoolSendsTheAppBackToTheSchoolPageOrTheHoldingPage()
         {
-            lock (_session.Server.State)
+            lock (Server.State)
             {
-                var school = _session.Server.State.FindSchool("100001");
+                var school = Server.State.FindSchool("100001");
                 school.Permissions.UpdatedDateTime = DateTime.Now;
                 school.UpdatedAlertMessage = "The school has moved its meal times.";
             }
@@ -89,9 +83,9 @@ namespace MealPreOrder.Tests
             Assert.Contains("[Find School]", screen);
 
             Phone.Do("answer Close");
-            lock (_session.Server.State)
+            lock (Server.State)
             {
-                var school = _session.Server.State.FindSchool("100001");
+                var school = Server.State.FindSchool("100001");
                 school.Permissions.UpdatedDateTime = DateTime.Now.AddMinutes(1);
                 school.Permissions.IsDisabled = true;
                 school.Permissions.IsDisabledMessageHtml = "Pre-ordering is closed for the holidays.";
@@ -103,8 +97,8 @@ namespace MealPreOrder.Tests
         [Fact]
         public void AChangedUserIsLoggedOutWithTheServersMessage()
         {
-            lock (_session.Server.State)
-                _session.Server.State.FindSchool("100001").FindUserByEmail("parent@example.org").UpdatedDateTime = DateTime.Now;
+            lock (Server.State)
+                Server.State.FindSchool("100001").FindUserByEmail("parent@example.org").UpdatedDateTime = DateTime.Now;
             Phone.Do("sleep");
             string screen = Phone.Do("resume");
 

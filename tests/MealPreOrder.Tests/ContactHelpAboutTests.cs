@@ -3,20 +3,12 @@ using Xunit;
 
 namespace MealPreOrder.Tests
 {
-    public class ContactHelpAboutTests : IAsyncLifetime
+    public class ContactHelpAboutTests : AppSession
     {
-        private readonly AppSession _session = new AppSession();
-
-        public Task InitializeAsync() => _session.InitializeAsync();
-
-        public Task DisposeAsync() => _session.DisposeAsync();
-
-        private PhoneProcess Phone => _session.Phone;
-
         [Fact]
         public void ContactOpensAMailDraftToTheSchoolOnlyForAValidForm()
         {
-            _session.LogIn("parent@example.org", "Parent123");
+            LogIn("parent@example.org", "Parent123");
             string form = Phone.Do("menu Contact");
             Assert.Contains("[email: parent@example.org]", form);
             Assert.Contains("[name: Oliver Jones]", form);
@@ -40,7 +32,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void HelpShowsTheSchoolsTextAndOpensItsLink()
         {
-            _session.SetSchool("100001");
+            SetSchool("100001");
             Assert.Contains("Choose a date, pick the meals from the menus", Phone.Do("menu Help"));
 
             Assert.Contains("Opens: https://", Phone.Do("tap Meal pre-ordering help on the school website"));
@@ -49,7 +41,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void AboutShowsTheSchoolsTextWhoItIsForAndTheVersion()
         {
-            _session.SetSchool("100001");
+            SetSchool("100001");
             string about = Phone.Do("menu About").Replace("\r", "");
 
             Assert.Contains("Meal pre-ordering for Northwind Academy.", about);

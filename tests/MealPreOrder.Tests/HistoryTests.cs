@@ -4,20 +4,12 @@ using Xunit;
 
 namespace MealPreOrder.Tests
 {
-    public class HistoryTests : IAsyncLifetime
+    public class HistoryTests : AppSession
     {
-        private readonly AppSession _session = new AppSession();
-
-        public Task InitializeAsync() => _session.InitializeAsync();
-
-        public Task DisposeAsync() => _session.DisposeAsync();
-
-        private PhoneProcess Phone => _session.Phone;
-
         [Fact]
         public void TransactionsFollowTheRangeAndTheSortDirection()
         {
-            _session.LogIn("parent@example.org", "Parent123");
+            LogIn("parent@example.org", "Parent123");
 
             string week = Phone.Do("menu Transaction History");
             Assert.Contains("Transactions (3)", week);
@@ -36,7 +28,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void PreOrderHistoryShowsASubmittedMealWithItsDates()
         {
-            _session.LogIn("parent@example.org", "Parent123");
+            LogIn("parent@example.org", "Parent123");
             Phone.Do("menu Pre-order Meal");
             Phone.Do("tap Delete");
             Phone.Do("answer Yes");
@@ -54,7 +46,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void AUserWhoMayNotPreOrderHasNoPreOrdersTab()
         {
-            string screen = _session.LogIn("nopreorder@example.org", "NoOrder123");
+            string screen = LogIn("nopreorder@example.org", "NoOrder123");
 
             Assert.DoesNotContain("Pre-order Meal", screen);
             Assert.DoesNotContain("[Pre-orders]", Phone.Do("menu Transaction History"));

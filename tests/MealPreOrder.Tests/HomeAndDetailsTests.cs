@@ -3,20 +3,12 @@ using Xunit;
 
 namespace MealPreOrder.Tests
 {
-    public class HomeAndDetailsTests : IAsyncLifetime
+    public class HomeAndDetailsTests : AppSession
     {
-        private readonly AppSession _session = new AppSession();
-
-        public Task InitializeAsync() => _session.InitializeAsync();
-
-        public Task DisposeAsync() => _session.DisposeAsync();
-
-        private PhoneProcess Phone => _session.Phone;
-
         [Fact]
         public void HomeShowsTheSchoolTextThenTheUsersBalanceAndTiles()
         {
-            _session.SetSchool("100001");
+            SetSchool("100001");
             Assert.Contains("Log in to pre-order.", Phone.Do("menu Home"));
             Assert.Contains("Menu: Home | Contact | <Log In>", Phone.Do("tap Log In"));
 
@@ -34,7 +26,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void AUserWithoutDetailsHasNoDetailsTileOrButtonAndKeepsHome()
         {
-            string home = _session.LogIn("nodetails@example.org", "Details123");
+            string home = LogIn("nodetails@example.org", "Details123");
 
             Assert.DoesNotContain("MenuBar_UserDetails", home);
             Assert.DoesNotContain("Your Details", home);
@@ -44,7 +36,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void DetailsShowTheUsersRecordAndAnUnknownTokenLogsOut()
         {
-            _session.LogIn("parent@example.org", "Parent123");
+            LogIn("parent@example.org", "Parent123");
 
             string details = Phone.Do("menu Your Details").Replace("\r", "");
             Assert.Contains("First Name:\nOliver\nLast Name:\nJones", details);
@@ -53,8 +45,8 @@ namespace MealPreOrder.Tests
             Assert.Contains("Current Balance:\n25.50", details);
 
             Phone.Do("menu Home");
-            lock (_session.Server.State)
-                _session.Server.State.Tokens.Clear();
+            lock (Server.State)
+                Server.State.Tokens.Clear();
             Assert.Contains("There was an authorisation error getting your details", Phone.Do("menu Your Details"));
             Assert.Contains("Menu: Home | Contact | <Log In>", Phone.Do("answer Close"));
         }
@@ -62,7 +54,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void ChangePasswordKeepsTheRuleAndTheNewPasswordReplacesTheOld()
         {
-            _session.SetSchool("100001");
+            SetSchool("100001");
             Phone.Do("menu Log In");
             Phone.Do("type Email parent@example.org");
             Phone.Do("type Password Parent123");

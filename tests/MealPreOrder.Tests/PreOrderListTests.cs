@@ -5,25 +5,14 @@ using Xunit;
 
 namespace MealPreOrder.Tests
 {
-    public class PreOrderListTests : IAsyncLifetime
+    public class PreOrderListTests : AppSession
     {
-        private readonly AppSession _session = new AppSession();
-
-        public async Task InitializeAsync()
+        public override async Task InitializeAsync()
         {
-            await _session.InitializeAsync();
-            // Only the first school day of the window is past its cut-off, whatever the weekday.
-            lock (_session.Server.State)
-            {
-                var school = _session.Server.State.FindSchool("100001");
-                school.PreOrderCutOffDays = (school.WindowDates(DateTime.Today)[0] - DateTime.Today).Days + 1;
-            }
-            _session.LogIn("parent@example.org", "Parent123");
+            await base.InitializeAsync();
+            CutOffFirstSchoolDay();
+            LogIn("parent@example.org", "Parent123");
         }
-
-        public Task DisposeAsync() => _session.DisposeAsync();
-
-        private PhoneProcess Phone => _session.Phone;
 
         [Fact]
         public void TheListShowsEachComingDateWithItsMealAndTheBalances()
@@ -59,7 +48,7 @@ namespace MealPreOrder.Tests
             Phone.Do("wait 6");
             Assert.Contains("[Update]", Phone.Do("tap Edit"));
 
-            _session.Restart();
+            Restart();
             Assert.Contains("£23.45\nAvailable Balance", Phone.Do("menu Pre-order Meal").Replace("\r", ""));
         }
 

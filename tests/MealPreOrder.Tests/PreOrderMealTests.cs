@@ -5,29 +5,18 @@ using Xunit;
 
 namespace MealPreOrder.Tests
 {
-    public class PreOrderMealTests : IAsyncLifetime
+    public class PreOrderMealTests : AppSession
     {
-        private readonly AppSession _session = new AppSession();
-
-        public async Task InitializeAsync()
+        public override async Task InitializeAsync()
         {
-            await _session.InitializeAsync();
-            // Only the first school day of the window is past its cut-off, whatever the weekday.
-            lock (_session.Server.State)
-            {
-                var school = _session.Server.State.FindSchool("100001");
-                school.PreOrderCutOffDays = (school.WindowDates(DateTime.Today)[0] - DateTime.Today).Days + 1;
-            }
+            await base.InitializeAsync();
+            CutOffFirstSchoolDay();
         }
-
-        public Task DisposeAsync() => _session.DisposeAsync();
-
-        private PhoneProcess Phone => _session.Phone;
 
         [Fact]
         public void ProductsAddedFromTheMenuPageAreUpdatedIntoTheListAndSubmitted()
         {
-            _session.LogIn("parent@example.org", "Parent123");
+            LogIn("parent@example.org", "Parent123");
             Phone.Do("menu Pre-order Meal");
             Phone.Do("tap Add");
             Phone.Do("tap Add Products");
@@ -51,9 +40,9 @@ namespace MealPreOrder.Tests
 
             Phone.Do("tap Submit All");
             Phone.Do("answer Yes");
-            lock (_session.Server.State)
+            lock (Server.State)
             {
-                var orders = _session.Server.State.FindSchool("100001").FindUserByEmail("parent@example.org").PreOrders;
+                var orders = Server.State.FindSchool("100001").FindUserByEmail("parent@example.org").PreOrders;
                 Assert.Contains(orders, x => x.Lines.Any(l => l.ProductID == 201 && l.Quantity == 2));
             }
         }
@@ -61,7 +50,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void AnEditedMealCanBeResetAndEditedAgain()
         {
-            _session.LogIn("parent@example.org", "Parent123");
+            LogIn("parent@example.org", "Parent123");
             Phone.Do("menu Pre-order Meal");
             Assert.Contains("Total =\n£\n3.50", Phone.Do("tap Edit").Replace("\r", ""));
             Assert.Contains("Total =\n£\n0.90", Phone.Do("tap Minus_Sign").Replace("\r", ""));
@@ -80,7 +69,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void SpendLimitsShowWhatRemainsAndStopPlusPastIt()
         {
-            _session.LogIn("mealspend@example.org", "Meal123");
+            LogIn("mealspend@example.org", "Meal123");
             Phone.Do("menu Pre-order Meal");
             Phone.Do("tap Add");
             Phone.Do("tap Add Products");
