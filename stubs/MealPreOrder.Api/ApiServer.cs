@@ -12,6 +12,7 @@ namespace MealPreOrder.Api
     public sealed class ApiServer : IAsyncDisposable
     {
         private readonly WebApplication _app;
+        private readonly FileSystemWatcher _dataFileWatcher;
 
         /// <summary>The live in-memory state. Lock it (lock (State) { ... }) when changing it.</summary>
         public ApiState State { get; }
@@ -23,9 +24,10 @@ namespace MealPreOrder.Api
         public List<SentMail> SentMails => State.SentMails;
         public List<AuditServiceApiLogModel> ReceivedLogs => State.ReceivedLogs;
 
-        private ApiServer(WebApplication app, ApiState state, string baseUrl)
+        private ApiServer(WebApplication app, ApiState state, string baseUrl, FileSystemWatcher dataFileWatcher)
         {
             _app = app;
+            _dataFileWatcher = dataFileWatcher;
             State = state;
             BaseUrl = baseUrl;
         }
@@ -67,7 +69,39 @@ namespace MealPreOrder.Api
 
             string baseUrl = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()?.Addresses.FirstOrDefault() ?? url;
             Console.WriteLine($"MealPreOrder.Api (replacement backend) listening on {baseUrl}, data {Path.GetFullPath(dataFile)}");
-            return new ApiServer(app, state, baseUrl.TrimEnd('/'));
+            return new ApiServer(app, state, baseUrl.TrimEnd('/'), WatchDataFile(state, dataFile));
+        }
+
+        /// <summary>
+        /// A saved change to the data file is loaded at once, as a change to the school's database
+        /// shows in the backend's next answers; issued tokens, sent mails and received logs stay.
+        /// </summary>
+        private static FileSystemWatcher WatchDataFile(ApiState state, string dataFile)
+        {
+            string path = Path.GetFullPath(dataFile);
+            var watcher = new FileSystemWatcher(Path.GetDirectoryName(path), Path.GetFileName(path));
+            watcher.Changed += (sender, e) =>
+            {
+                try
+                {
+                    ApiState saved = ApiState.Load(path);
+                    lock (state)
+                    {
+                        state.SchoolUrnUrl = saved.SchoolUrnUrl;
+                        state.TokenLifetimeMinutes = saved.TokenLifetimeMinutes;
+                        state.Schools = saved.Schools;
+                        state.LastTransactionId = Math.Max(state.LastTransactionId, saved.LastTransactionId);
+                        state.LastTransactionItemId = Math.Max(state.LastTransactionItemId, saved.LastTransactionItemId);
+                    }
+                    Console.WriteLine($"Data file changed: {path} loaded again");
+                }
+                catch (Exception ex) when (ex is IOException || ex is JsonException || ex is InvalidDataException)
+                {
+                    // A save still being written is read again on its next change event.
+                }
+            };
+            watcher.EnableRaisingEvents = true;
+            return watcher;
         }
 
         /// <summary>Completes when the server stops (Ctrl+C or StopAsync).</summary>
@@ -77,6 +111,7 @@ namespace MealPreOrder.Api
 
         public async ValueTask DisposeAsync()
         {
+            _dataFileWatcher.Dispose();
             await _app.StopAsync();
             await _app.DisposeAsync();
         }
