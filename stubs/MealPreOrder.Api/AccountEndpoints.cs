@@ -206,12 +206,9 @@ namespace MealPreOrder.Api
         {
             lock (_state)
             {
-                SchoolRecord school = _state.FindSchool(urn);
-                if (school == null)
-                    return Results.NotFound();
-                UserRecord user = ApiServer.Authenticate(_state, school, ctx.Request);
-                if (user == null)
-                    return ApiServer.Unauthorized();
+                IResult refused = ApiServer.Resolve(_state, ctx, urn, out SchoolRecord school, out UserRecord user);
+                if (refused != null)
+                    return refused;
 
                 // The app formats it MM/dd/yyyy HH:mm:ss (its culture's date separator).
                 string text = ctx.Request.Query["updatedDateTime"].ToString().Trim();
@@ -232,12 +229,9 @@ namespace MealPreOrder.Api
         {
             lock (_state)
             {
-                SchoolRecord school = _state.FindSchool(urn);
-                if (school == null)
-                    return Results.NotFound();
-                UserRecord user = ApiServer.Authenticate(_state, school, ctx.Request);
-                if (user == null)
-                    return ApiServer.Unauthorized();
+                IResult refused = ApiServer.Resolve(_state, ctx, urn, out SchoolRecord school, out UserRecord user);
+                if (refused != null)
+                    return refused;
 
                 return ApiServer.Json(new UserModel
                 {
@@ -274,12 +268,9 @@ namespace MealPreOrder.Api
             ChangePasswordData data = await ApiServer.ReadBodyAsync<ChangePasswordData>(ctx.Request);
             lock (_state)
             {
-                SchoolRecord school = _state.FindSchool(urn);
-                if (school == null)
-                    return Results.NotFound();
-                UserRecord user = ApiServer.Authenticate(_state, school, ctx.Request);
-                if (user == null)
-                    return ApiServer.Unauthorized();
+                IResult refused = ApiServer.Resolve(_state, ctx, urn, out SchoolRecord school, out UserRecord user);
+                if (refused != null)
+                    return refused;
 
                 string message;
                 if (data == null)

@@ -153,6 +153,20 @@ namespace MealPreOrder.Api
             return school.Users.FirstOrDefault(u => u.Id == issued.UserRecordId);
         }
 
+        /// <summary>
+        /// The school of the relay path and the user of the request's bearer token; the 404 or 401
+        /// answer when either is missing, else null. Call inside lock (state).
+        /// </summary>
+        internal static IResult Resolve(ApiState state, HttpContext ctx, string urn, out SchoolRecord school, out UserRecord user)
+        {
+            user = null;
+            school = state.FindSchool(urn);
+            if (school == null)
+                return Results.NotFound();
+            user = Authenticate(state, school, ctx.Request);
+            return user == null ? Unauthorized() : null;
+        }
+
         internal static IResult Unauthorized() => Results.StatusCode(StatusCodes.Status401Unauthorized);
     }
 }

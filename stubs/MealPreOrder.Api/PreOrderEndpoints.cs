@@ -14,23 +14,12 @@ namespace MealPreOrder.Api
 
         public PreOrderEndpoints(ApiState state) { _state = state; }
 
-        /// <summary>Finds the school (404) and the token's user (401); call inside lock (_state).</summary>
-        private IResult Resolve(HttpContext ctx, string urn, out SchoolRecord school, out UserRecord user)
-        {
-            user = null;
-            school = _state.FindSchool(urn);
-            if (school == null)
-                return Results.NotFound();
-            user = ApiServer.Authenticate(_state, school, ctx.Request);
-            return user == null ? ApiServer.Unauthorized() : null;
-        }
-
         // GET relay/{urn}/GetMenus?establishmentId=&userId=&email= → [PreOrderMenuData]
         public IResult GetMenus(HttpContext ctx, string urn)
         {
             lock (_state)
             {
-                IResult refused = Resolve(ctx, urn, out SchoolRecord school, out _);
+                IResult refused = ApiServer.Resolve(_state, ctx, urn, out SchoolRecord school, out _);
                 if (refused != null)
                     return refused;
 
@@ -61,7 +50,7 @@ namespace MealPreOrder.Api
         {
             lock (_state)
             {
-                IResult refused = Resolve(ctx, urn, out SchoolRecord school, out UserRecord user);
+                IResult refused = ApiServer.Resolve(_state, ctx, urn, out SchoolRecord school, out UserRecord user);
                 if (refused != null)
                     return refused;
 
@@ -95,7 +84,7 @@ namespace MealPreOrder.Api
             MealDataContainer body = await ApiServer.ReadBodyAsync<MealDataContainer>(ctx.Request);
             lock (_state)
             {
-                IResult refused = Resolve(ctx, urn, out SchoolRecord school, out UserRecord user);
+                IResult refused = ApiServer.Resolve(_state, ctx, urn, out SchoolRecord school, out UserRecord user);
                 if (refused != null)
                     return refused;
 
@@ -184,7 +173,7 @@ namespace MealPreOrder.Api
         {
             lock (_state)
             {
-                IResult refused = Resolve(ctx, urn, out SchoolRecord school, out UserRecord user);
+                IResult refused = ApiServer.Resolve(_state, ctx, urn, out SchoolRecord school, out UserRecord user);
                 if (refused != null)
                     return refused;
 
@@ -236,7 +225,7 @@ namespace MealPreOrder.Api
         {
             lock (_state)
             {
-                IResult refused = Resolve(ctx, urn, out SchoolRecord school, out UserRecord user);
+                IResult refused = ApiServer.Resolve(_state, ctx, urn, out SchoolRecord school, out UserRecord user);
                 if (refused != null)
                     return refused;
 

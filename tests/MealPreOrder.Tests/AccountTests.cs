@@ -63,12 +63,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void LogOutAsksFirstAndRememberMeKeepsTheForm()
         {
-            SetSchool("100001");
-            Phone.Do("menu Log In");
-            Phone.Do("type Email parent@example.org");
-            Phone.Do("type Password Parent123");
-            Phone.Do("check Remember Me");
-            Phone.Do("tap Log In");
+            LogIn("parent@example.org", "Parent123", rememberMe: true);
 
             Phone.Do("menu Log Out");
             Assert.Contains("Menu: <Home> | Your Details", Phone.Do("answer No"));

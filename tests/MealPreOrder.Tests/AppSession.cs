@@ -64,12 +64,14 @@ namespace MealPreOrder.Tests
         }
 
         /// <summary>Sets the open school and logs in from the Log In page.</summary>
-        public string LogIn(string email, string password)
+        public string LogIn(string email, string password, bool rememberMe = false)
         {
             SetSchool("100001");
             Phone.Do("menu Log In");
             Phone.Do("type Email " + email);
             Phone.Do("type Password " + password);
+            if (rememberMe)
+                Phone.Do("check Remember Me");
             return Phone.Do("tap Log In");
         }
 

@@ -54,12 +54,7 @@ namespace MealPreOrder.Tests
         [Fact]
         public void ChangePasswordKeepsTheRuleAndTheNewPasswordReplacesTheOld()
         {
-            SetSchool("100001");
-            Phone.Do("menu Log In");
-            Phone.Do("type Email parent@example.org");
-            Phone.Do("type Password Parent123");
-            Phone.Do("check Remember Me");
-            Phone.Do("tap Log In");
+            LogIn("parent@example.org", "Parent123", rememberMe: true);
 
             Phone.Do("menu Change Password");
             Assert.Contains("New password invalid", Phone.Do("type New Password parent456"));
