@@ -72,7 +72,14 @@ namespace Plugin.Settings
                     values.Remove(key);
                 else
                     values[key] = value;
-                File.WriteAllText(FilePath, JsonConvert.SerializeObject(values, Formatting.Indented));
+                // Written beside the file and then moved over it, as the phone's preferences are, so an
+                // app stopped part way through a write keeps its last saved settings.
+                string path = FilePath, saving = path + ".saving";
+                File.WriteAllText(saving, JsonConvert.SerializeObject(values, Formatting.Indented));
+                if (File.Exists(path))
+                    File.Replace(saving, path, null);
+                else
+                    File.Move(saving, path);
                 return true;
             }
         }
