@@ -77,8 +77,8 @@ namespace MealPreOrder.Shared.Models
 
         [Display(Name = "New Password")]
         [Required]
-        [StringLength(24, ErrorMessage = "The {0} must be between {2} and {1} characters long.", MinimumLength = 6)]
-        [RegularExpression(@"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).*$", ErrorMessage = "The {0} must contain at least one lowercase letter, one UPPERCASE letter and one numeric digit.")]
+        [StringLength(PageLogInModel.PasswordMaximumLength, ErrorMessage = PageLogInModel.PasswordLengthMessage, MinimumLength = PageLogInModel.PasswordMinimumLength)]
+        [RegularExpression(PageLogInModel.PasswordPattern, ErrorMessage = PageLogInModel.PasswordPatternMessage)]
         public string NewPassword
         {
             get
@@ -94,8 +94,8 @@ namespace MealPreOrder.Shared.Models
 
         [Display(Name = "Confirm New Password")]
         [Required]
-        [StringLength(24, ErrorMessage = "The {0} must be between {2} and {1} characters long.", MinimumLength = 6)]
-        [RegularExpression(@"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).*$", ErrorMessage = "The {0} must contain at least one lowercase letter, one UPPERCASE letter and one numeric digit.")]
+        [StringLength(PageLogInModel.PasswordMaximumLength, ErrorMessage = PageLogInModel.PasswordLengthMessage, MinimumLength = PageLogInModel.PasswordMinimumLength)]
+        [RegularExpression(PageLogInModel.PasswordPattern, ErrorMessage = PageLogInModel.PasswordPatternMessage)]
         [Compare("NewPassword", ErrorMessage = "The new password and its confirmation do not match.")]
         public string NewPasswordConfirm
         {

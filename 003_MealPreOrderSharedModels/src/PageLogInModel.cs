@@ -11,6 +11,13 @@ namespace MealPreOrder.Shared.Models
     [Serializable]
     public class PageLogInModel : BaseModel
     {
+        /// <summary>The password rule, used by every password field of the forms.</summary>
+        public const int PasswordMinimumLength = 6;
+        public const int PasswordMaximumLength = 24;
+        public const string PasswordLengthMessage = "The {0} must be between {2} and {1} characters long.";
+        public const string PasswordPattern = @"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).*$";
+        public const string PasswordPatternMessage = "The {0} must contain at least one lowercase letter, one UPPERCASE letter and one numeric digit.";
+
         private string _email = "";
         private string _password = "";
         private string _newPassword = "";
@@ -42,8 +49,8 @@ namespace MealPreOrder.Shared.Models
 
         [Display(Name = "Password")]
         [Required]
-        [StringLength(24, ErrorMessage = "The {0} must be between {2} and {1} characters long.", MinimumLength = 6)]
-        [RegularExpression(@"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).*$", ErrorMessage = "The {0} must contain at least one lowercase letter, one UPPERCASE letter and one numeric digit.")]
+        [StringLength(PasswordMaximumLength, ErrorMessage = PasswordLengthMessage, MinimumLength = PasswordMinimumLength)]
+        [RegularExpression(PasswordPattern, ErrorMessage = PasswordPatternMessage)]
         public string Password
         {
             get
@@ -59,8 +66,8 @@ namespace MealPreOrder.Shared.Models
 
         [Display(Name = "New Password")]
         [Required]
-        [StringLength(24, ErrorMessage = "The {0} must be between {2} and {1} characters long.", MinimumLength = 6)]
-        [RegularExpression(@"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).*$", ErrorMessage = "The {0} must contain at least one lowercase letter, one UPPERCASE letter and one numeric digit.")]
+        [StringLength(PasswordMaximumLength, ErrorMessage = PasswordLengthMessage, MinimumLength = PasswordMinimumLength)]
+        [RegularExpression(PasswordPattern, ErrorMessage = PasswordPatternMessage)]
         public string NewPassword
         {
             get
@@ -76,8 +83,8 @@ namespace MealPreOrder.Shared.Models
 
         [Display(Name = "Confirm New Password")]
         [Required]
-        [StringLength(24, ErrorMessage = "The {0} must be between {2} and {1} characters long.", MinimumLength = 6)]
-        [RegularExpression(@"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).*$", ErrorMessage = "The {0} must contain at least one lowercase letter, one UPPERCASE letter and one numeric digit.")]
+        [StringLength(PasswordMaximumLength, ErrorMessage = PasswordLengthMessage, MinimumLength = PasswordMinimumLength)]
+        [RegularExpression(PasswordPattern, ErrorMessage = PasswordPatternMessage)]
         [Compare("NewPassword", ErrorMessage = "The new password and its confirmation do not match.")]
         public string NewPasswordConfirm
         {

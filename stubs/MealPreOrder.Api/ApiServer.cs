@@ -3,8 +3,6 @@
 //   bootstrap: /api/v1/GetSchoolUrnUrl, /api/v1/GetConfigData
 //   relay:     /relay/{urn}/<call>   (the SchoolRelayUrl handed out by GetConfigData)
 using MealPreOrder.Shared.Models;
-using Microsoft.AspNetCore.Hosting.Server;
-using Microsoft.AspNetCore.Hosting.Server.Features;
 using Newtonsoft.Json;
 
 namespace MealPreOrder.Api
@@ -17,19 +15,15 @@ namespace MealPreOrder.Api
         /// <summary>The live in-memory state. Lock it (lock (State) { ... }) when changing it.</summary>
         public ApiState State { get; }
 
-        /// <summary>The address the server listens on, e.g. "http://localhost:5080" (the bound port when 0 was asked).</summary>
-        public string BaseUrl { get; }
-
         /// <summary>Shortcuts to the state's lists; lock State while reading them.</summary>
         public List<SentMail> SentMails => State.SentMails;
         public List<AuditServiceApiLogModel> ReceivedLogs => State.ReceivedLogs;
 
-        private ApiServer(WebApplication app, ApiState state, string baseUrl, FileSystemWatcher dataFileWatcher)
+        private ApiServer(WebApplication app, ApiState state, FileSystemWatcher dataFileWatcher)
         {
             _app = app;
             _dataFileWatcher = dataFileWatcher;
             State = state;
-            BaseUrl = baseUrl;
         }
 
         /// <summary>Loads the data file and starts listening on url (e.g. "http://localhost:5080").</summary>
@@ -67,9 +61,8 @@ namespace MealPreOrder.Api
 
             await app.StartAsync();
 
-            string baseUrl = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()?.Addresses.FirstOrDefault() ?? url;
-            Console.WriteLine($"MealPreOrder.Api (replacement backend) listening on {baseUrl}, data {Path.GetFullPath(dataFile)}");
-            return new ApiServer(app, state, baseUrl.TrimEnd('/'), WatchDataFile(state, dataFile));
+            Console.WriteLine($"MealPreOrder.Api (replacement backend) listening on {url}, data {Path.GetFullPath(dataFile)}");
+            return new ApiServer(app, state, WatchDataFile(state, dataFile));
         }
 
         /// <summary>
@@ -104,10 +97,8 @@ namespace MealPreOrder.Api
             return watcher;
         }
 
-        /// <summary>Completes when the server stops (Ctrl+C or StopAsync).</summary>
+        /// <summary>Completes when the server stops (Ctrl+C).</summary>
         public Task WaitForShutdownAsync() => _app.WaitForShutdownAsync();
-
-        public Task StopAsync() => _app.StopAsync();
 
         public async ValueTask DisposeAsync()
         {
@@ -164,9 +155,7 @@ namespace MealPreOrder.Api
             if (school == null)
                 return Results.NotFound();
             user = Authenticate(state, school, ctx.Request);
-            return user == null ? Unauthorized() : null;
+            return user == null ? Results.StatusCode(StatusCodes.Status401Unauthorized) : null;
         }
-
-        internal static IResult Unauthorized() => Results.StatusCode(StatusCodes.Status401Unauthorized);
     }
 }

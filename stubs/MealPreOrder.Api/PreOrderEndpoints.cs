@@ -69,9 +69,9 @@ namespace MealPreOrder.Api
                             HasPreOrderedMeal = false,
                             CurrencySymbol = school.CurrencySymbol,
                             PreOrderDate = DateTime.SpecifyKind(date, DateTimeKind.Unspecified),
+                            IsDisabled = school.IsCutOff(date, today),
                             MealProductList = new List<MealProductData>()
                         };
-                    meal.IsDisabled = school.IsCutOff(date, today);
                     container.PreOrder.Meals.Add(meal);
                 }
                 return ApiServer.Json(container);

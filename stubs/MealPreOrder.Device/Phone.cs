@@ -174,7 +174,7 @@ namespace MealPreOrder.Device
                     continue;
                 var picker = (Picker)item.Field;
                 string choice = string.Join(" ", words.Skip(n));
-                var names = picker.ItemsSource != null ? picker.ItemsSource.Cast<object>().Select(picker.ItemDisplayBinding == null ? (Func<object, string>)(x => x?.ToString()) : x => DisplayOf(picker, x)).ToList() : picker.Items.ToList();
+                var names = picker.ItemsSource != null ? picker.ItemsSource.Cast<object>().Select(x => DisplayOf(picker, x)).ToList() : picker.Items.ToList();
                 int index = names.FindIndex(x => string.Equals(x, choice, StringComparison.OrdinalIgnoreCase));
                 if (index < 0)
                     return $"\"{choice}\" is not in the list: {string.Join(", ", names)}.";
@@ -385,7 +385,7 @@ namespace MealPreOrder.Device
                     items.Add(new ScreenItem { Name = checkName, Text = $"{indent}[{(checkBox.IsChecked ? "x" : " ")}] {checkName}", Field = checkBox, Enabled = checkBox.IsEnabled });
                     return;
                 case Picker picker:
-                    string selected = picker.SelectedItem == null ? "" : picker.ItemDisplayBinding == null ? picker.SelectedItem.ToString() : DisplayOf(picker, picker.SelectedItem);
+                    string selected = DisplayOf(picker, picker.SelectedItem) ?? "";
                     items.Add(new ScreenItem { Name = picker.Title ?? lastLabel, Text = $"{indent}[{picker.Title ?? lastLabel}: {selected} v]", Field = picker, Enabled = picker.IsEnabled });
                     return;
                 case ListView listView:
@@ -441,8 +441,7 @@ namespace MealPreOrder.Device
                         items.Add(new ScreenItem { Name = textCell.Detail, Text = indent + "  " + textCell.Detail, Tappable = select != null, Tap = select });
                     break;
             }
-            if (items.Count > first && items[first].Text != null)
-                items[first].Text = indent + "* " + items[first].Text.Substring(Math.Min(items[first].Text.Length, indent.Length + 2));
+            MarkFirst(items, first, indent);
         }
 
         private void WalkItems(ItemsView itemsView, List<ScreenItem> items, ref string lastLabel, string indent)
@@ -458,9 +457,15 @@ namespace MealPreOrder.Device
                 content.Parent = itemsView;
                 int first = items.Count;
                 Walk(content, items, ref lastLabel, indent + "  ", null);
-                if (items.Count > first && items[first].Text != null)
-                    items[first].Text = indent + "* " + items[first].Text.Substring(Math.Min(items[first].Text.Length, indent.Length + 2));
+                MarkFirst(items, first, indent);
             }
+        }
+
+        /// <summary>Marks the first line printed for a list item with a bullet.</summary>
+        private static void MarkFirst(List<ScreenItem> items, int first, string indent)
+        {
+            if (items.Count > first && items[first].Text != null)
+                items[first].Text = indent + "* " + items[first].Text.Substring(Math.Min(items[first].Text.Length, indent.Length + 2));
         }
 
         /// <summary>A switch or check box is named by the label beside it in its row.</summary>

@@ -14,7 +14,6 @@ namespace MealPreOrder.Tests
     {
         private readonly Process _process;
         private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
-        private readonly StringBuilder _output = new StringBuilder();
 
         public PhoneProcess(string dataFolder)
         {
@@ -42,9 +41,6 @@ namespace MealPreOrder.Tests
         /// <summary>The last screen printed, with whatever was printed since the command before it.</summary>
         public string Screen { get; private set; }
 
-        /// <summary>Everything the device has printed.</summary>
-        public string Output => _output.ToString();
-
         public string Do(string command)
         {
             _process.StandardInput.WriteLine(command);
@@ -61,7 +57,6 @@ namespace MealPreOrder.Tests
                 if (!_lines.TryTake(out string line, TimeSpan.FromSeconds(90) - limit.Elapsed))
                     throw new TimeoutException("The device printed no screen:" + Environment.NewLine + screen);
                 screen.AppendLine(line);
-                _output.AppendLine(line);
                 if (line == "=== end ===")
                     return screen.ToString();
             }
