@@ -444,7 +444,6 @@ namespace MealPreOrder
                     ConfigDataModel configData = await apiRestService_Accounts.GetConfigDataAsync(SessionSettings.System_SchoolUrn);
                     if (configData != null)
                     {
-                        ConfigData = configData;
                         DateTime dt1 = default(DateTime);
                         DateTime dtSetting = default(DateTime);
                         if (DateTime.TryParse(SessionSettings.System_UpdatedDateTime.Trim(), out dt1))
@@ -460,7 +459,7 @@ namespace MealPreOrder
                         DateTime dtConfig = default(DateTime);
                         // Precondition: the server response must carry Permissions, otherwise this
                         // throws and the outer catch silently skips the check until the next tick.
-                        if (DateTime.TryParse(ConfigData.Permissions.UpdatedDateTime.ToString().Trim(), out dt2))
+                        if (DateTime.TryParse(configData.Permissions.UpdatedDateTime.ToString().Trim(), out dt2))
                         {
                             dtConfig = new DateTime(dt2.Year, dt2.Month, dt2.Day, dt2.Hour, dt2.Minute, dt2.Second);
                         }
@@ -468,6 +467,9 @@ namespace MealPreOrder
                         {
                             dtConfig = new DateTime(1900, 02, 02, 00, 00, 00);
                         }
+                        // Set only once both dates are read: the school page's load stores the date
+                        // of ConfigData, which would otherwise hide the change from this check.
+                        ConfigData = configData;
 
                         // Both sides are truncated to whole seconds before comparing, so a
                         // sub-second difference in the stored text never triggers a reload. An
