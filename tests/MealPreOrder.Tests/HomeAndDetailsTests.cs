@@ -56,7 +56,7 @@ namespace MealPreOrder.Tests
         {
             LogIn("parent@example.org", "Parent123", rememberMe: true);
 
-            Phone.Do("menu Change Password");
+            Assert.Contains("[Current Password: *********]", Phone.Do("menu Change Password"));
             Assert.Contains("New password invalid", Phone.Do("type New Password parent456"));
             Phone.Do("type New Password Parent456");
             Phone.Do("type Confirm New Password Parent457");
@@ -74,6 +74,27 @@ namespace MealPreOrder.Tests
             Phone.Do("type Email parent@example.org");
             Phone.Do("type Password Parent456");
             Assert.Contains("Welcome", Phone.Do("tap Log In"));
+        }
+
+        [Fact]
+        public void WithoutRememberMeTheCurrentPasswordIsTypedAndCheckedByTheServer()
+        {
+            LogIn("parent@example.org", "Parent123");
+
+            Assert.Contains("[Current Password: ]", Phone.Do("menu Change Password"));
+            Phone.Do("type New Password Parent456");
+            Phone.Do("type Confirm New Password Parent456");
+            Assert.Contains("Your current password is incorrect.", Phone.Do("tap Change Password"));
+            Phone.Do("answer Close");
+            Phone.Do("type Current Password Parent123");
+            Assert.Contains("Your password has been changed.", Phone.Do("tap Change Password"));
+            Phone.Do("answer Close");
+
+            Phone.Do("menu Log Out");
+            Phone.Do("answer Yes");
+            Phone.Do("type Email parent@example.org");
+            Phone.Do("type Password Parent123");
+            Assert.Contains("There was an error logging you in.", Phone.Do("tap Log In"));
         }
     }
 }
