@@ -73,7 +73,7 @@ namespace MealPreOrder.Api
         {
             string path = Path.GetFullPath(dataFile);
             var watcher = new FileSystemWatcher(Path.GetDirectoryName(path), Path.GetFileName(path));
-            watcher.Changed += (sender, e) =>
+            FileSystemEventHandler reload = (sender, e) =>
             {
                 try
                 {
@@ -93,6 +93,11 @@ namespace MealPreOrder.Api
                     // A save still being written is read again on its next change event.
                 }
             };
+            watcher.Changed += reload;
+            // An editor that saves by writing a new file and moving it over this one raises
+            // Created or Renamed instead of Changed.
+            watcher.Created += reload;
+            watcher.Renamed += (sender, e) => reload(sender, e);
             watcher.EnableRaisingEvents = true;
             return watcher;
         }
