@@ -275,8 +275,13 @@ namespace MealPreOrder
         {
             try
             {
-                // Every call starts new timers that fire straight away (due time 0). The read-only
-                // check runs every 10 ms, and the network check runs every 10 seconds.
+                // Every call stops the running timers and starts new ones that fire straight away
+                // (due time 0). The read-only check runs every 10 ms, and the network check runs
+                // every 10 seconds.
+                _timer?.Dispose();
+                _isReadOnlyTimer?.Dispose();
+                _refreshUserDataTimer?.Dispose();
+                _refreshConfigDataTimer?.Dispose();
                 _timer = new Timer(_ => { Common_NetworkAccess(); }, null, 0, 10000);
                 _isReadOnlyTimer = new Timer(_ => { Common_CheckBackEndCompletedFlag(); }, null, 0, 10);
                 
@@ -327,6 +332,7 @@ namespace MealPreOrder
                     // of 20 * 60 * 1000 = 1,200,000 ms.
                     if (ConfigData.School == null || ConfigData.School.SessionTimeOutMins <= 0)
                     {
+                        ConfigData.School = ConfigData.School ?? new ConfigDataSchoolModel();
                         ConfigData.School.SessionTimeOutMins = 1;
                     }
 
@@ -490,7 +496,7 @@ namespace MealPreOrder
                             // The alert message is kept so that page can show why the reload
                             // happened.
                             SessionSettings.System_IsSchoolValid = false;
-                            SessionSettings.System_AlertMessage = ConfigData.School.UpdatedAlertMessage;
+                            SessionSettings.System_AlertMessage = ConfigData.School?.UpdatedAlertMessage;
                             SessionSettings.LoggedInUser = "";
                             LoggedInUser = null;
                             SessionSettings.ConfigData = "";
@@ -499,9 +505,8 @@ namespace MealPreOrder
                             PreOrders_Session = null;
 
                             // The timer fires on a thread-pool thread, so the page rebuild is
-                            // marshalled to the main thread. SetMainPage(true) creates fresh
-                            // timers without disposing the running ones, so each reload adds
-                            // another set of timers.
+                            // marshalled to the main thread. SetMainPage(true) replaces the
+                            // running timers with fresh ones.
                             Application.Current.Dispatcher.BeginInvokeOnMainThread(() => { SetMainPage(true); });
                         }
                     }

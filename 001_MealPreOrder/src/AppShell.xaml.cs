@@ -167,10 +167,8 @@ namespace MealPreOrder
 
                 }
 
-                // Unlike the constructor's check, ConfigData and Permissions are read here without
-                // a null test; a null throws into the catch below and leaves the menu partly
-                // built.
-                if (App.ConfigData.Permissions.ShowContactUs)
+                // As in the constructor's check, ConfigData and Permissions may be null here.
+                if (App.ConfigData?.Permissions?.ShowContactUs == true)
                 {
                     var item_Contact = new FlyoutItem
                     {
@@ -310,7 +308,7 @@ namespace MealPreOrder
 
                 }
 
-                if (App.ConfigData.Permissions.ShowAbout)
+                if (App.ConfigData?.Permissions?.ShowAbout == true)
                 {
                     //About
                     var item_abt = new FlyoutItem
@@ -348,7 +346,7 @@ namespace MealPreOrder
                     this.CurrentItem = this.Items.Where(x => x.Id == App.shell_SchoolId).FirstOrDefault();
                     App.LogOutAndResetSchool = false;
                 }
-                else if (App.ConfigData.Options.IsLoginPageDefault &&
+                else if (App.ConfigData?.Options?.IsLoginPageDefault == true &&
                       !App.LoggedInUser.IsLoggedIn)
                 {
                     // Only taken when the reset flag is not set, so a pending school reset

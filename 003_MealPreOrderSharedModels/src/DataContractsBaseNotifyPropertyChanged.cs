@@ -6,13 +6,14 @@ using System.Runtime.Serialization;
 namespace MealPreOrder.Shared.Models
 {
     /// <summary>
-    /// Base for serializable models that must notify bindings. The event is a field-like event, so
-    /// it goes through binary serialization with its handlers unless it is excluded.
+    /// Base for serializable models that must notify bindings. The event's field is left out of
+    /// binary serialization, so its handlers are not serialized with the model.
     /// </summary>
     [Serializable]
     [DataContract]
     public class DataContractsBaseNotifyPropertyChanged : INotifyPropertyChanged
     {
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
         /// CallerMemberName fills in the calling property's name when no argument is given. The

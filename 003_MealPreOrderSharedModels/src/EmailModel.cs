@@ -50,9 +50,7 @@ namespace MealPreOrder.Shared.Models
         /// </summary>
         [DataMember]
         public string ReturnMessageSuccess { get; set; }
-        /// <summary>
-        /// Has no [DataMember], so DataContractSerializer leaves it out of the wire form.
-        /// </summary>
+        [DataMember]
         public string ReturnMessageError { get; set; }
     }
 }

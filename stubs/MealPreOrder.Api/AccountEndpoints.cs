@@ -210,10 +210,9 @@ namespace MealPreOrder.Api
                 if (refused != null)
                     return refused;
 
-                // The app formats it MM/dd/yyyy HH:mm:ss (its culture's date separator).
+                // The app formats it MM/dd/yyyy HH:mm:ss in the invariant culture.
                 string text = ctx.Request.Query["updatedDateTime"].ToString().Trim();
-                string[] formats = { "MM/dd/yyyy HH:mm:ss", "MM.dd.yyyy HH:mm:ss", "MM-dd-yyyy HH:mm:ss" };
-                if (DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime appTime))
+                if (DateTime.TryParseExact(text, "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime appTime))
                 {
                     DateTime record = user.UpdatedDateTime;
                     record = new DateTime(record.Year, record.Month, record.Day, record.Hour, record.Minute, record.Second);

@@ -88,6 +88,8 @@ namespace MealPreOrder.Tests
             Phone.Do("menu Forgotten Password");
             Phone.Do("type Email nobody.example.org");
             Assert.Contains("[Submit] (disabled)", Phone.Screen);
+            Phone.Do("type Email parent@example.org");
+            Assert.Contains("[Submit] (disabled)", Phone.Do("type Email "));
 
             Phone.Do("type Email nobody@example.org");
             Assert.Contains("No account was found for nobody@example.org", Phone.Do("tap Submit"));

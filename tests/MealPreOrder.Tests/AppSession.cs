@@ -46,11 +46,11 @@ namespace MealPreOrder.Tests
             Server = null;
         }
 
-        /// <summary>Quits the app and starts it again on the same device.</summary>
-        public string Restart()
+        /// <summary>Quits the app and starts it again on the same device, in the phone's language if one is given.</summary>
+        public string Restart(string language = null)
         {
             Phone.Dispose();
-            Phone = new PhoneProcess(Phone.DataFolder);
+            Phone = new PhoneProcess(Phone.DataFolder, language);
             return Phone.Screen;
         }
 

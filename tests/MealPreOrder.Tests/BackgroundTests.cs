@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -104,6 +105,20 @@ namespace MealPreOrder.Tests
 
             Assert.Contains("*** Alert: Alert Message ***", screen);
             Assert.Contains("Menu: Home | Contact | <Log In>", screen);
+        }
+
+        [Fact]
+        public void AChangedUserIsFoundWhateverSeparatorsThePhonesLanguageWritesDatesWith()
+        {
+            Phone.Dispose();
+            Directory.Delete(Phone.DataFolder, true);
+            Restart("fi_FI.UTF-8");
+            LogIn("parent@example.org", "Parent123");
+            lock (Server.State)
+                Server.State.FindSchool("100001").FindUserByEmail("parent@example.org").UpdatedDateTime = DateTime.Now;
+            Phone.Do("sleep");
+
+            Assert.Contains("Menu: Home | Contact | <Log In>", Phone.Do("resume"));
         }
     }
 }

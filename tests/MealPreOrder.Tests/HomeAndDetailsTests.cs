@@ -96,5 +96,20 @@ namespace MealPreOrder.Tests
             Phone.Do("type Password Parent123");
             Assert.Contains("There was an error logging you in.", Phone.Do("tap Log In"));
         }
+
+        [Fact]
+        public void APasswordChangeRefusedForAnUnknownTokenIsShownAndTheAppKeepsRunning()
+        {
+            LogIn("parent@example.org", "Parent123", rememberMe: true);
+            Phone.Do("menu Change Password");
+            Phone.Do("type New Password Parent456");
+            Phone.Do("type Confirm New Password Parent456");
+            lock (Server.State)
+                Server.State.Tokens.Clear();
+
+            string screen = Phone.Do("tap Change Password");
+            Assert.Contains("*** Alert: Change Password ***", screen);
+            Assert.DoesNotContain("The app stopped", screen);
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace MealPreOrder.Tests
         private readonly Process _process;
         private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
 
-        public PhoneProcess(string dataFolder)
+        public PhoneProcess(string dataFolder, string language = null)
         {
             DataFolder = dataFolder;
             string device = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "MealPreOrder.Device", "bin",
@@ -28,6 +28,8 @@ namespace MealPreOrder.Tests
                 UseShellExecute = false
             };
             start.Environment["MEALPREORDER_DEVICE_DATA"] = dataFolder;
+            if (language != null)
+                start.Environment["LC_ALL"] = language;
             _process = Process.Start(start);
             _process.OutputDataReceived += (s, e) => { if (e.Data != null) _lines.Add(e.Data); };
             _process.ErrorDataReceived += (s, e) => { if (e.Data != null) _lines.Add(e.Data); };

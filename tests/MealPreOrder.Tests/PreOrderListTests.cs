@@ -53,6 +53,39 @@ namespace MealPreOrder.Tests
         }
 
         [Fact]
+        public void ASubmissionTheServerRefusesLeavesTheListUsable()
+        {
+            Phone.Do("menu Pre-order Meal");
+            Phone.Do("tap Delete");
+            Phone.Do("answer Yes");
+            Phone.Do("tap Submit All");
+            lock (Server.State)
+                Server.State.FindSchool("100001").PreOrderCutOffDays = 60;
+
+            Assert.Contains("There was an error", Phone.Do("answer Yes"));
+            string screen = Phone.Do("answer Close");
+            Assert.DoesNotContain("Submiting your Pre-orders", screen);
+            Assert.Contains("[Submit All]", screen);
+        }
+
+        [Fact]
+        public void SubmittingMoreThanTheAvailableBalanceWarnsFirst()
+        {
+            lock (Server.State)
+                Server.State.FindSchool("100001").FindUserByEmail("parent@example.org").CurrentBalance = -10.00M;
+            Phone.Do("menu Pre-order Meal");
+            Phone.Do("tap Add");
+            Phone.Do("tap Add Products");
+            Phone.Do("tap Hot Meals");
+            Phone.Do("tap Plus_Sign");
+            Phone.Do("tap Plus_Sign");
+            Phone.Do("tap Save");
+            Phone.Do("tap Update");
+
+            Assert.Contains("You currently do not have enough funds for these pre-orders.", Phone.Do("tap Submit All"));
+        }
+
+        [Fact]
         public void ResetAllPutsTheListBackToTheServersCopy()
         {
             Phone.Do("menu Pre-order Meal");

@@ -1,4 +1,7 @@
+using System.IO;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace MealPreOrder.Tests
@@ -13,6 +16,21 @@ namespace MealPreOrder.Tests
             string screen = SetSchool("100001");
 
             Assert.Contains("Menu: Home | Contact | <Log In> | Reset School | Forgotten Password | About | Help", screen);
+            Assert.Contains("Menu: Home | Contact | <Log In>", Restart());
+        }
+
+        [Fact]
+        public void AStoredSchoolConfigWithoutItsSchoolStillOpensTheShell()
+        {
+            SetSchool("100001");
+            Phone.Dispose();
+            string file = Path.Combine(Phone.DataFolder, "settings.json");
+            JObject settings = JObject.Parse(File.ReadAllText(file));
+            JObject config = JObject.Parse((string)settings["ConfigData"]);
+            config["School"] = null;
+            settings["ConfigData"] = config.ToString(Formatting.None);
+            File.WriteAllText(file, settings.ToString());
+
             Assert.Contains("Menu: Home | Contact | <Log In>", Restart());
         }
 
@@ -37,6 +55,18 @@ namespace MealPreOrder.Tests
             Assert.Contains("closed while the school kitchen is refurbished", screen);
             Assert.Contains("Opens: https://www.southfield.example.org/news/kitchen", Phone.Do("tap Read the school's news"));
             Assert.Contains("closed while the school kitchen is refurbished", Restart());
+        }
+
+        [Fact]
+        public void AHoldingLinkThatIsNoAddressOpensNothing()
+        {
+            lock (Server.State)
+                Server.State.FindSchool("100002").Permissions.IsDisabledUrl = "news/kitchen";
+            SetSchool("100002");
+
+            string screen = Phone.Do("tap Read the school's news");
+            Assert.DoesNotContain("Opens:", screen);
+            Assert.DoesNotContain("The app stopped", screen);
         }
     }
 }

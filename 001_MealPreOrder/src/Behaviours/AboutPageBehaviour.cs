@@ -25,10 +25,9 @@ namespace MealPreOrder.Behaviours
         /// </summary>
         public static readonly BindableProperty MyAboutProperty = BindableProperty.Create("MyAbout", typeof(object), typeof(AboutPageBehaviour), new object(), BindingMode.TwoWay);
         /// <summary>
-        /// This property is declared as a string with an empty-string default, while the MyCommand
-        /// getter casts it to Command.
+        /// Registered as a Command, so a bound command is kept; it holds none until bound.
         /// </summary>
-        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create("MyCommand", typeof(string), typeof(AboutPageBehaviour), string.Empty, BindingMode.TwoWay);
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create("MyCommand", typeof(Command), typeof(AboutPageBehaviour), null, BindingMode.TwoWay);
 
         protected override void OnAttachedTo(ContentPage contentPage)
         {

@@ -21,11 +21,10 @@ namespace MealPreOrder.Behaviours
         }
 
         /// <summary>
-        /// The declared type is string while the wrapper casts to Command, so the Command getter
-        /// throws on the string default.
+        /// Registered as a Command, so a bound command is kept; it holds none until bound.
         /// </summary>
         public static readonly BindableProperty MyCommandProperty =
-            BindableProperty.Create("MyCommand", typeof(string), typeof(ChangePasswordPageBehaviour), "");
+            BindableProperty.Create("MyCommand", typeof(Command), typeof(ChangePasswordPageBehaviour), null);
 
         public Command MyCommand
         {

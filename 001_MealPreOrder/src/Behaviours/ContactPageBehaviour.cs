@@ -20,7 +20,7 @@ namespace MealPreOrder.Behaviours
         }
 
         public static readonly BindableProperty MyCommandProperty =
-            BindableProperty.Create("MyCommand", typeof(string), typeof(ContactPageBehaviour), "");
+            BindableProperty.Create("MyCommand", typeof(Command), typeof(ContactPageBehaviour), null);
 
         public Command MyCommand
         {
@@ -42,7 +42,7 @@ namespace MealPreOrder.Behaviours
 
         void ContentPage_Appearing(object sender, EventArgs e)
         {
-            ContactViewModel viewModel = (ContactViewModel)MyContact;
+            ContactViewModel viewModel = MyContact as ContactViewModel;
             // With a null binding a fresh view model is built with its own logging and account
             // services, so the load runs against an instance the page does not display.
             if (viewModel == null)
@@ -50,8 +50,8 @@ namespace MealPreOrder.Behaviours
                 IApiServices_Logging logging = new ApiServices_Logging();
                 viewModel = new ContactViewModel(new ApiServices_Accounts(logging), logging);
             }
-            // The null-conditional cannot take effect after the fallback above, but a value of the
-            // wrong type throws at the cast.
+            // The null-conditional cannot take effect after the fallback above, which also takes a
+            // value of the wrong type.
             viewModel?.LoadContactCommand.Execute(null);
         }
     }

@@ -46,9 +46,8 @@ namespace MealPreOrder.Behaviours
             if (MyForgottenPassword != null)
             {
                 ForgottenPasswordViewModel viewModel = (ForgottenPasswordViewModel)MyForgottenPassword;
-                // An empty email skips validation, so IsForgottenPasswordValid keeps whatever
-                // value the last non-empty text gave it.
-                if (viewModel.ForgottenPasswordPage.Email != "" && Name == "Email")
+                // An emptied email is validated too, so it can't keep the last text's validity.
+                if (Name == "Email")
                 {
                     var vc = new ValidationContext(viewModel.ForgottenPasswordPage)
                     {

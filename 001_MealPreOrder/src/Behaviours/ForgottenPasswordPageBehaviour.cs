@@ -20,11 +20,10 @@ namespace MealPreOrder.Behaviours
         }
 
         /// <summary>
-        /// The property is registered as string but exposed as Command, so reading MyCommand with
-        /// its default throws an invalid cast.
+        /// Registered as a Command, so a bound command is kept; it holds none until bound.
         /// </summary>
         public static readonly BindableProperty MyCommandProperty =
-            BindableProperty.Create("MyCommand", typeof(string), typeof(ForgottenPasswordPageBehaviour), "");
+            BindableProperty.Create("MyCommand", typeof(Command), typeof(ForgottenPasswordPageBehaviour), null);
 
         public Command MyCommand
         {

@@ -20,11 +20,10 @@ namespace MealPreOrder.Behaviours
         }
 
         /// <summary>
-        /// MyCommand is registered as string yet read as Command, so the getter's cast fails on the
-        /// default value.
+        /// Registered as a Command, so a bound command is kept; it holds none until bound.
         /// </summary>
         public static readonly BindableProperty MyCommandProperty =
-            BindableProperty.Create("MyCommand", typeof(string), typeof(HelpPageBehaviour), "");
+            BindableProperty.Create("MyCommand", typeof(Command), typeof(HelpPageBehaviour), null);
 
         public Command MyCommand
         {

@@ -19,11 +19,10 @@ namespace MealPreOrder.Behaviours
         }
 
         /// <summary>
-        /// The registered type of MyCommand is string while the wrapper casts to Command, so
-        /// reading it with the default value throws.
+        /// Registered as a Command, so a bound command is kept; it holds none until bound.
         /// </summary>
         public static readonly BindableProperty MyCommandProperty =
-            BindableProperty.Create("MyCommand", typeof(string), typeof(HoldingPageBehaviour), "");
+            BindableProperty.Create("MyCommand", typeof(Command), typeof(HoldingPageBehaviour), null);
 
         public Command MyCommand
         {

@@ -20,10 +20,10 @@ namespace MealPreOrder.Behaviours
         }
 
         /// <summary>
-        /// Registered with type string, so the Command getter throws unless a Command is assigned.
+        /// Registered as a Command, so a bound command is kept; it holds none until bound.
         /// </summary>
         public static readonly BindableProperty MyCommandProperty =
-            BindableProperty.Create("MyCommand", typeof(string), typeof(HomePageBehaviour), "");
+            BindableProperty.Create("MyCommand", typeof(Command), typeof(HomePageBehaviour), null);
 
         public Command MyCommand
         {
@@ -45,7 +45,7 @@ namespace MealPreOrder.Behaviours
 
         void ContentPage_Appearing(object sender, EventArgs e)
         {
-            HomeViewModel viewModel = (HomeViewModel)MyHome;
+            HomeViewModel viewModel = MyHome as HomeViewModel;
             // With a null binding a standalone view model is built with new logging and user
             // services; it is not the page's own binding context, so its loaded data is not
             // displayed.
@@ -55,8 +55,8 @@ namespace MealPreOrder.Behaviours
                 IApiServices_User userService = new ApiServices_User(logging);
                 viewModel = new HomeViewModel(logging, userService);
             }
-            // The null-conditional never matters after the fallback, but a value of the wrong type
-            // still throws at the cast above.
+            // The null-conditional never matters after the fallback, which also takes a value of
+            // the wrong type.
             viewModel?.LoadHomeCommand.Execute(null);
         }
     }

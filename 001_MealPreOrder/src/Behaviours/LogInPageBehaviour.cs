@@ -19,8 +19,8 @@ namespace MealPreOrder.Behaviours
             set { SetValue(MyLogInProperty, value); }
         }
 
-        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(string), declaringType: typeof(LogInPageBehaviour),
-            defaultValue: "", defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(Command), declaringType: typeof(LogInPageBehaviour),
+            defaultValue: null, defaultBindingMode: BindingMode.OneWay);
         public Command MyCommand
         {
             get { return (Command)GetValue(MyCommandProperty); }
@@ -41,8 +41,8 @@ namespace MealPreOrder.Behaviours
 
         private void ContentPage_Appearing(object sender, EventArgs e)
         {
-            // A bound object of another type makes this cast throw rather than yield null.
-            LogInViewModel _vm = (LogInViewModel)MyLogIn;
+            // A bound object of another type, including the unbound default, yields null.
+            LogInViewModel _vm = MyLogIn as LogInViewModel;
 
             // With no bound view model, a new one is built with its own services, so the load runs
             // against state the page does not show.

@@ -18,8 +18,8 @@ namespace MealPreOrder.Behaviours
             set { SetValue(MyPreOrderPageDetailMenuProperty, value); }
         }
 
-        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(string), declaringType: typeof(PreOrderDetailMenuPageBehaviour),
-            defaultValue: "", defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(Command), declaringType: typeof(PreOrderDetailMenuPageBehaviour),
+            defaultValue: null, defaultBindingMode: BindingMode.OneWay);
         public Command MyCommand
         {
             get { return (Command)GetValue(MyCommandProperty); }
@@ -40,9 +40,9 @@ namespace MealPreOrder.Behaviours
 
         private void ContentPage_Appearing(object sender, EventArgs e)
         {
-            // The cast throws if the bound object is not a PreOrderDetailMenuViewModel; only a
-            // null binding reaches the fallback.
-            PreOrderDetailMenuViewModel _vm = (PreOrderDetailMenuViewModel)MyPreOrderPageDetailMenu;
+            // Anything but a PreOrderDetailMenuViewModel, including the unbound default, gives
+            // null and reaches the fallback.
+            PreOrderDetailMenuViewModel _vm = MyPreOrderPageDetailMenu as PreOrderDetailMenuViewModel;
 
             // The fallback view model is built and loaded but not kept, so the page's bindings
             // never see its data.

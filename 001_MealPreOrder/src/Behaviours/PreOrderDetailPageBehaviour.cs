@@ -19,8 +19,8 @@ namespace MealPreOrder.Behaviours
             set { SetValue(MyPreOrderDetailProperty, value); }
         }
 
-        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(string), declaringType: typeof(PreOrderDetailPageBehaviour),
-            defaultValue: "", defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(Command), declaringType: typeof(PreOrderDetailPageBehaviour),
+            defaultValue: null, defaultBindingMode: BindingMode.OneWay);
         public Command MyCommand
         {
             get { return (Command)GetValue(MyCommandProperty); }
@@ -41,9 +41,9 @@ namespace MealPreOrder.Behaviours
 
         private void ContentPage_Appearing(object sender, EventArgs e)
         {
-            // The cast throws if the bound object is not a PreOrderDetailViewModel; only a null
-            // binding reaches the fallback.
-            PreOrderDetailViewModel _vm = (PreOrderDetailViewModel)MyPreOrderDetail;
+            // Anything but a PreOrderDetailViewModel, including the unbound default, gives null
+            // and reaches the fallback.
+            PreOrderDetailViewModel _vm = MyPreOrderDetail as PreOrderDetailViewModel;
 
             if (_vm == null)
             {

@@ -19,8 +19,8 @@ namespace MealPreOrder.Behaviours
             set { SetValue(MyPreOrderProperty, value); }
         }
 
-        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(string), declaringType: typeof(PreOrderPageBehaviour),
-            defaultValue: "", defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(Command), declaringType: typeof(PreOrderPageBehaviour),
+            defaultValue: null, defaultBindingMode: BindingMode.OneWay);
         public Command MyCommand
         {
             get { return (Command)GetValue(MyCommandProperty); }
@@ -44,9 +44,9 @@ namespace MealPreOrder.Behaviours
 
         private void ContentPage_Appearing(object sender, EventArgs e)
         {
-            // The cast throws if the bound object is not a PreOrderViewModel; only a null binding
+            // Anything but a PreOrderViewModel, including the unbound default, gives null and
             // reaches the fallback.
-            PreOrderViewModel _vm = (PreOrderViewModel)MyPreOrder;
+            PreOrderViewModel _vm = MyPreOrder as PreOrderViewModel;
 
             // The fallback builds menus and pre-order services that share one logging instance,
             // but the view model is not kept after the load.

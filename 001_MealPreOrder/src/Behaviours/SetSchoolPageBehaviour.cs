@@ -17,8 +17,8 @@ namespace MealPreOrder.Behaviours
             set { SetValue(MySetSchoolProperty, value); }
         }
 
-        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(string), declaringType: typeof(SetSchoolPageBehaviour),
-            defaultValue: "", defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(Command), declaringType: typeof(SetSchoolPageBehaviour),
+            defaultValue: null, defaultBindingMode: BindingMode.OneWay);
         public Command MyCommand
         {
             get { return (Command)GetValue(MyCommandProperty); }

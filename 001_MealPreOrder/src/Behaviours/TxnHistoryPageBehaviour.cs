@@ -19,8 +19,8 @@ namespace MealPreOrder.Behaviours
             set { SetValue(MyTxnHistoryProperty, value); }
         }
 
-        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(string), declaringType: typeof(TxnHistoryPageBehaviour),
-            defaultValue: "", defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(Command), declaringType: typeof(TxnHistoryPageBehaviour),
+            defaultValue: null, defaultBindingMode: BindingMode.OneWay);
         public Command MyCommand
         {
             get { return (Command)GetValue(MyCommandProperty); }
@@ -41,9 +41,9 @@ namespace MealPreOrder.Behaviours
 
         private void ContentPage_Appearing(object sender, EventArgs e)
         {
-            // The cast throws if the bound object is not a TxnHistoryViewModel; only a null
-            // binding reaches the fallback.
-            TxnHistoryViewModel _vm = (TxnHistoryViewModel)MyTxnHistory;
+            // Anything but a TxnHistoryViewModel, including the unbound default, gives null and
+            // reaches the fallback.
+            TxnHistoryViewModel _vm = MyTxnHistory as TxnHistoryViewModel;
 
             // The fallback view model is loaded but discarded, so its data never reaches the page.
             if (_vm == null)

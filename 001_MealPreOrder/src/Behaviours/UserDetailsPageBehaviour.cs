@@ -19,8 +19,8 @@ namespace MealPreOrder.Behaviours
             set { SetValue(MyUserProperty, value); }
         }
 
-        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(string), declaringType: typeof(UserDetailsPageBehaviour),
-            defaultValue: "", defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty MyCommandProperty = BindableProperty.Create(propertyName: "MyCommand", returnType: typeof(Command), declaringType: typeof(UserDetailsPageBehaviour),
+            defaultValue: null, defaultBindingMode: BindingMode.OneWay);
         public Command MyCommand
         {
             get { return (Command)GetValue(MyCommandProperty); }
@@ -41,9 +41,9 @@ namespace MealPreOrder.Behaviours
 
         private void ContentPage_Appearing(object sender, EventArgs e)
         {
-            // The cast throws if the bound object is not a UserDetailsViewModel; only a null
-            // binding reaches the fallback.
-            UserDetailsViewModel _vm = (UserDetailsViewModel)MyUser;
+            // Anything but a UserDetailsViewModel, including the unbound default, gives null and
+            // reaches the fallback.
+            UserDetailsViewModel _vm = MyUser as UserDetailsViewModel;
 
             // The fallback view model shares one logging instance with its user service but is not
             // kept after the load.

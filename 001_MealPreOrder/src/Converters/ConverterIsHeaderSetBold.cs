@@ -30,7 +30,7 @@ namespace MealPreOrder.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ((bool)value) ? FontAttributes.Bold : FontAttributes.None;
+            return value is FontAttributes attributes && attributes == FontAttributes.Bold;
         }
     }
 }

@@ -438,8 +438,8 @@ namespace MealPreOrder.Services
 
                 string strResult = await httpResponseMessage.Content.ReadAsStringAsync();
 
-                // set api return data
-                ApiReturnData = JsonConvert.DeserializeObject<ResultModel>(strResult);
+                // set api return data; an empty body keeps the default failure
+                ApiReturnData = JsonConvert.DeserializeObject<ResultModel>(strResult) ?? ApiReturnData;
                 #endregion Forgotten Password
             }
             catch (Exception ex)

@@ -73,12 +73,8 @@ namespace MealPreOrder.Services
                     Result = false;
                 }
 
-                if (Result)
-                {
-                    // A successful send clears every stored report, not only the ones sent now.
-                    SessionSettings.AuditLogging = "";
-                }
-                else 
+                // A successful send leaves the stored reports for the next start or resume.
+                if (!Result)
                 {
                     // A failed send stores the report so it is not lost.
                     AddErrorsLogs(ErrorLogs);

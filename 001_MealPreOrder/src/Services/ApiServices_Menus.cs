@@ -52,9 +52,8 @@ namespace MealPreOrder.Services
                     var content = response.Content.ReadAsStringAsync();
                     content.Wait();
 
-                    // A body of "null" yields a null list, which makes the loop below throw and
-                    // the method fall through to the catch.
-                    Menus = JsonConvert.DeserializeObject<List<PreOrderMenuData>>(content.Result);
+                    // A body of "null" yields a null list, which is returned as an empty one.
+                    Menus = JsonConvert.DeserializeObject<List<PreOrderMenuData>>(content.Result) ?? new List<PreOrderMenuData>();
                 }
 
                 // Clears selection on every menu. The ordering affects only the loop, not the

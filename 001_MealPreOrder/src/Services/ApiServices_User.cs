@@ -39,11 +39,10 @@ namespace MealPreOrder.Services
                 var httpClient = new HttpClient(httpClientHandler);
                 HttpResponseMessage response = null;
                 httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", accessToken);
-                // The date goes out month first with a 24-hour clock. In a .NET custom format, '/'
-                // and ':' take the current culture's separators, because ToString() formats with
-                // the current culture.
-                FormattableString url = ($"{App.ConfigData.School.SchoolRelayUrl}GetUserConfigChanged?establishmentId={establishmentId}&userId={userId}&email={email}&updatedDateTime={updatedDateTime:MM/dd/yyyy HH:mm:ss}");
-                response = await httpClient.GetAsync(url.ToString());
+                // The date goes out month first with a 24-hour clock. It is formatted with the
+                // invariant culture, so '/' and ':' stay as written whatever the phone's culture.
+                FormattableString url = ($"{App.ConfigData.School.SchoolRelayUrl}GetUserConfigChanged?establishmentId={establishmentId}&userId={userId}&email={Uri.EscapeDataString(email ?? "")}&updatedDateTime={updatedDateTime:MM/dd/yyyy HH:mm:ss}");
+                response = await httpClient.GetAsync(FormattableString.Invariant(url));
                 if (response.IsSuccessStatusCode)
                 {
                     Task<string> readResult = response.Content.ReadAsStringAsync();
@@ -100,7 +99,7 @@ namespace MealPreOrder.Services
                 var httpClient = new HttpClient(httpClientHandler);
                 HttpResponseMessage response = null;
                 httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", accessToken);
-                FormattableString url = ($"{App.ConfigData.School.SchoolRelayUrl}GetUser?establishmentId={establishmentId}&userId={userId}&email={email}");
+                FormattableString url = ($"{App.ConfigData.School.SchoolRelayUrl}GetUser?establishmentId={establishmentId}&userId={userId}&email={Uri.EscapeDataString(email ?? "")}");
                 response = await httpClient.GetAsync(url.ToString());
                 if (response.IsSuccessStatusCode)
                 {
@@ -172,10 +171,11 @@ namespace MealPreOrder.Services
                 var httpClient = new HttpClient(httpClientHandler);
                 httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", accessToken);
                 var response = await httpClient.SendAsync(request);
-                // The status code is not checked. The reply body alone decides the result, and a
-                // body that isn't ResultModel JSON falls into the catch.
+                // The status code is not checked. The reply body alone decides the result: an
+                // empty body keeps the failure above, and one that isn't ResultModel JSON falls
+                // into the catch.
                 var result = await response.Content.ReadAsStringAsync();
-                ApiReturnData = JsonConvert.DeserializeObject<ResultModel>(result);
+                ApiReturnData = JsonConvert.DeserializeObject<ResultModel>(result) ?? ApiReturnData;
             }
             catch (Exception ex)
             {

@@ -175,6 +175,8 @@ namespace MealPreOrder.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
+
                 // Logging failures are caught and dropped so a failing log call cannot crash the
                 // command.
                 try

@@ -28,7 +28,7 @@ namespace MealPreOrder.ViewModels
         /// new Uri throws if WebUri is null or not an absolute URI, for example before the page has
         /// loaded.
         /// </summary>
-        public ICommand OpenWebCommand => new Command(async () => await Launcher.OpenAsync(new Uri(HelpPage.WebUri)));
+        public ICommand OpenWebCommand => new Command(async () => { if (Uri.TryCreate(HelpPage.WebUri, UriKind.Absolute, out Uri uri)) await Launcher.OpenAsync(uri); });
         public INavigation Navigation { get; set; }
 
         public HelpViewModel(IApiServices_Logging apiServices_Logging)

@@ -26,9 +26,9 @@ namespace MealPreOrder.ViewModels
 
         public Command LoadHoldingCommand { get; set; }
         /// <summary>
-        /// new Uri throws if the stored disabled-system link is null or not absolute.
+        /// Opens the stored disabled-system link; a link that is not an absolute address opens nothing.
         /// </summary>
-        public ICommand OpenWebCommand => new Command(async () => await Launcher.OpenAsync(new Uri(HoldingPage.WebUri)));
+        public ICommand OpenWebCommand => new Command(async () => { if (Uri.TryCreate(HoldingPage.WebUri, UriKind.Absolute, out Uri uri)) await Launcher.OpenAsync(uri); });
         public INavigation Navigation { get; set; }
 
         public HoldingViewModel(IApiServices_Logging apiServices_Logging)

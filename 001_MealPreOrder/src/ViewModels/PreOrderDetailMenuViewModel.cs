@@ -437,8 +437,7 @@ namespace MealPreOrder.ViewModels
                     SelectedMenuText = SelectedMenu.Name;
                     Common_MenuChanged(SelectedMenu);
 
-                    // MealData is read here outside the earlier null check.
-                    if (MealData.PreOrderDate != null)
+                    if (MealData != null && MealData.PreOrderDate != null)
                     {
                         PreOrderDate = MealData.PreOrderDate.Value.ToString();
                     }

@@ -114,7 +114,7 @@ namespace MealPreOrder.ViewModels
                         };
 
                     // Database Query
-                    var DatabaseQuery = from product in App.DatabaseMeal.MealProductList
+                    var DatabaseQuery = from product in App.DatabaseMeal?.MealProductList ?? new ObservableCollection<PreOrderMealProductData>()
                                         select new
                                         {
                                             menuid = product.MenuID,
@@ -130,7 +130,7 @@ namespace MealPreOrder.ViewModels
                         PreOrderMealUpdate = App.OriginalMeal;
                     }
                     // Check if this is the database pre-order meal
-                    else if (JsonConvert.SerializeObject(CurrentQuery) == JsonConvert.SerializeObject(DatabaseQuery))
+                    else if (App.DatabaseMeal != null && JsonConvert.SerializeObject(CurrentQuery) == JsonConvert.SerializeObject(DatabaseQuery))
                     {
                         // If the edits have brought the meal back to the stored copy, the stored
                         // copy is sent instead of the edited one.
@@ -300,7 +300,7 @@ namespace MealPreOrder.ViewModels
                         PreOrderDetailPage.PreOrderMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault().IsDirtyFlag = true;
                         PreOrderDetailPage.PreOrderMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault().Quantity = 0;
 
-                        var dbMeal = App.DatabaseMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault();
+                        var dbMeal = App.DatabaseMeal?.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault();
                         if (dbMeal == null)
                         {
                             // Lines not in the stored meal are collected here and removed after
@@ -348,7 +348,7 @@ namespace MealPreOrder.ViewModels
                     PreOrderDetailPage.PreOrderMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault().IsDirtyFlag = true;
                     PreOrderDetailPage.PreOrderMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault().Quantity = 0;
 
-                    var dbMeal = App.DatabaseMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault();
+                    var dbMeal = App.DatabaseMeal?.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault();
                     if (dbMeal == null)
                     {
                         // A line that was never saved is dropped outright. A saved one stays at

@@ -162,17 +162,17 @@ namespace MealPreOrder.ViewModels
                                                             string chargesPrefix = "DEBIT";
                                                             string currentySymbol = App.PreOrders_Session.CurrencySymbol;
 
-                                                            // Positive means the session spends more than the
-                                                            // available balance allows; negative is shown as a
-                                                            // credit. Example: available 10.00, session 12.00
-                                                            // gives 2.00 CREDIT.
+                                                            // Positive is what the session's changes cost, and
+                                                            // more than the available balance is warned about;
+                                                            // negative is shown as a credit. Example: available
+                                                            // 10.00, session 12.00 gives 2.00 CREDIT.
                                                             charges = PreOrderPage.CurrentAvailableBalance - PreOrderPage.PreOrderSessionBalance;
                                                             if (charges < 0) 
                                                             {
                                                                 chargesPrefix = "CREDIT";
                                                                 charges = Math.Abs(charges);
                                                             }
-                                                            else if (PreOrderPage.PreOrderSessionBalance > PreOrderPage.CurrentAvailableBalance)               // want to show warning to user if there is not enough funds for any pre-ordered meals
+                                                            else if (charges > PreOrderPage.CurrentAvailableBalance)               // want to show warning to user if there is not enough funds for any pre-ordered meals
                                                             {
                                                                 await Application.Current.MainPage.DisplayAlert("Submit All Pre-order Meals", $"Warning! You currently do not have enough funds for these pre-orders. Please ensure that you top up your credit before you reach the till.", "Close");
                                                             }
@@ -199,6 +199,7 @@ namespace MealPreOrder.ViewModels
                                                                 }
                                                                 else
                                                                 {
+                                                                    IsBusy = false;
                                                                     await Application.Current.MainPage.DisplayAlert("Submit All Pre-order Meals", "There was an error", "Close");
                                                                 }
                                                             }

@@ -231,7 +231,7 @@ namespace MealPreOrder.ViewModels
                     // part is empty.
                     AlertMessage = "You should have been informed of your school URN when you were sent your log in details." +
                                     "<br/><br/>However you can get your school URN from this government website:" +
-                                    "<br/><br/><font color='blue'>" + SessionSettings.SchoolUrnUrl + "</strong>";
+                                    "<br/><br/><font color='blue'>" + SessionSettings.SchoolUrnUrl + "</font>";
                     AlertShow = true;
                 });
             }

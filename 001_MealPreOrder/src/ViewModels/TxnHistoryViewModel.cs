@@ -170,12 +170,12 @@ namespace MealPreOrder.ViewModels
                         App.LoggedInUser.TransactionHistorySortDirection = "ASC";
                         // The list property is replaced with a new list rather than sorted in
                         // place, so its setter runs on the page model.
-                        TransactionsHistoryPage.Transactions = new List<TransactionHistoryData>((from x in TransactionsHistoryPage.Transactions orderby x.TransactionDate select x).ToList());
+                        TransactionsHistoryPage.Transactions = new List<TransactionHistoryData>((from x in TransactionsHistoryPage.Transactions ?? new List<TransactionHistoryData>() orderby x.TransactionDate select x).ToList());
                     }
                     else
                     {
                         App.LoggedInUser.TransactionHistorySortDirection = "DESC";
-                        TransactionsHistoryPage.Transactions = new List<TransactionHistoryData>((from x in TransactionsHistoryPage.Transactions orderby x.TransactionDate descending select x).ToList());
+                        TransactionsHistoryPage.Transactions = new List<TransactionHistoryData>((from x in TransactionsHistoryPage.Transactions ?? new List<TransactionHistoryData>() orderby x.TransactionDate descending select x).ToList());
                     }
 
                     // Keeps the page's direction indicator in step with the value stored on the
@@ -253,12 +253,12 @@ namespace MealPreOrder.ViewModels
                     if (App.LoggedInUser.PreOrdersTransactionHistorySortDirection == "DESC")
                     {
                         App.LoggedInUser.PreOrdersTransactionHistorySortDirection = "ASC";
-                        PreOrdersHistoryPage.MealTransactions = new List<MealData>((from x in PreOrdersHistoryPage.MealTransactions orderby x.PreOrderDate select x).ToList());
+                        PreOrdersHistoryPage.MealTransactions = new List<MealData>((from x in PreOrdersHistoryPage.MealTransactions ?? new List<MealData>() orderby x.PreOrderDate select x).ToList());
                     }
                     else
                     {
                         App.LoggedInUser.PreOrdersTransactionHistorySortDirection = "DESC";
-                        PreOrdersHistoryPage.MealTransactions = new List<MealData>((from x in PreOrdersHistoryPage.MealTransactions orderby x.PreOrderDate descending select x).ToList());
+                        PreOrdersHistoryPage.MealTransactions = new List<MealData>((from x in PreOrdersHistoryPage.MealTransactions ?? new List<MealData>() orderby x.PreOrderDate descending select x).ToList());
                     }
 
                     PreOrdersHistoryPage.SortDirection = App.LoggedInUser.PreOrdersTransactionHistorySortDirection;
@@ -311,8 +311,7 @@ namespace MealPreOrder.ViewModels
             {
                 return;
             }
-            // This sets IsBusy to false, not true, so the guard above never stops a repeated load.
-            IsBusy = false;
+            IsBusy = true;
 
             try
             {
