@@ -18,7 +18,6 @@ using System.Threading;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Guid = System.Guid;
 
 namespace MealPreOrder
 {
@@ -29,7 +28,7 @@ namespace MealPreOrder
         public static Timer _refreshConfigDataTimer;
         public static Timer _refreshUserDataTimer;
         private static AppSettings _appSettings;
-        private readonly ContainerBuilder _containerBuilder = new ContainerBuilder();
+        private readonly ContainerBuilder _containerBuilder;
         private string _connectionStatus = "Unknown";
         private bool _isVisible;
 
@@ -41,7 +40,7 @@ namespace MealPreOrder
         /// Built once, when the App type is first initialised, so the text shows the running
         /// version with the number wrapped in markup for a rich-text label.
         /// </summary>
-        public static string AppVersion { get; set; } = "App Version: <strong>" + Xamarin.Essentials.VersionTracking.CurrentVersion + "</strong>";
+        public static string AppVersion { get; set; } = "App Version: <strong>" + VersionTracking.CurrentVersion + "</strong>";
         public static bool LogOutAndResetSchool { get; set; } = false;
         public static int DefaultMenubarHeight { get; set; } = 70;
         /// <summary>
@@ -285,7 +284,7 @@ namespace MealPreOrder
                 _timer = new Timer(_ => { Common_NetworkAccess(); }, null, 0, 10000);
                 _isReadOnlyTimer = new Timer(_ => { Common_CheckBackEndCompletedFlag(); }, null, 0, 10);
                 
-                ILibraryCommands cmmd = new LibraryCommands();
+                ILibraryCommands libraryCommands = new LibraryCommands();
                 
                 ConfigData = null;
                 if (SessionSettings.ConfigData != null && SessionSettings.ConfigData.Length > 0)
@@ -365,19 +364,19 @@ namespace MealPreOrder
                                 // shell is built.
                                 if (!onResume)
                                 {
-                                    MainPage = new AppShell(cmmd);
+                                    MainPage = new AppShell(libraryCommands);
                                 }
                             }
                             else
                             {
                                 LoggedInUser = new UserDataModel();
-                                MainPage = new AppShell(cmmd);
+                                MainPage = new AppShell(libraryCommands);
                             }
                         }
                         else
                         {
                             LoggedInUser = new UserDataModel();
-                            MainPage = new AppShell(cmmd);
+                            MainPage = new AppShell(libraryCommands);
                         }
                     }
                 }
@@ -450,24 +449,24 @@ namespace MealPreOrder
                     ConfigDataModel configData = await apiRestService_Accounts.GetConfigDataAsync(SessionSettings.System_SchoolUrn);
                     if (configData != null)
                     {
-                        DateTime dt1 = default(DateTime);
+                        DateTime parsedSettingDate;
                         DateTime dtSetting = default(DateTime);
-                        if (DateTime.TryParse(SessionSettings.System_UpdatedDateTime.Trim(), out dt1))
+                        if (DateTime.TryParse(SessionSettings.System_UpdatedDateTime.Trim(), out parsedSettingDate))
                         {
-                            dtSetting = new DateTime(dt1.Year, dt1.Month, dt1.Day, dt1.Hour, dt1.Minute, dt1.Second);
+                            dtSetting = new DateTime(parsedSettingDate.Year, parsedSettingDate.Month, parsedSettingDate.Day, parsedSettingDate.Hour, parsedSettingDate.Minute, parsedSettingDate.Second);
                         }
                         else
                         {
                             dtSetting = new DateTime(1900, 01, 01, 00, 00, 00);
                         }
 
-                        DateTime dt2 = default(DateTime);
+                        DateTime parsedConfigDate;
                         DateTime dtConfig = default(DateTime);
                         // Precondition: the server response must carry Permissions, otherwise this
                         // throws and the outer catch silently skips the check until the next tick.
-                        if (DateTime.TryParse(configData.Permissions.UpdatedDateTime.ToString().Trim(), out dt2))
+                        if (DateTime.TryParse(configData.Permissions.UpdatedDateTime.ToString().Trim(), out parsedConfigDate))
                         {
-                            dtConfig = new DateTime(dt2.Year, dt2.Month, dt2.Day, dt2.Hour, dt2.Minute, dt2.Second);
+                            dtConfig = new DateTime(parsedConfigDate.Year, parsedConfigDate.Month, parsedConfigDate.Day, parsedConfigDate.Hour, parsedConfigDate.Minute, parsedConfigDate.Second);
                         }
                         else
                         {

@@ -43,7 +43,7 @@ namespace MealPreOrder
             }
             catch (Exception ex)
             {
-                var xm_itemd = ex.Message;
+                string strMsg = ex.Message;
             }
         }
 
@@ -55,24 +55,24 @@ namespace MealPreOrder
                 // has items.
                 this.Items.Clear();
 
-                var xm_itemFooter = new FlyoutItem
+                var item_holding = new FlyoutItem
                 {
                     Title = "Holding",
                     Icon = "Shell_Home.png",
                 };
                 // The id is kept in App so other code can find this item among the shell's items.
-                App.shell_HoldingId = xm_itemFooter.Id;
+                App.shell_HoldingId = item_holding.Id;
 
-                xm_itemFooter.Items.Add(new ShellContent()
+                item_holding.Items.Add(new ShellContent()
                 {
                     ContentTemplate = new DataTemplate(typeof(Views.HoldingPage))
                 });
-                this.Items.Add(xm_itemFooter);
+                this.Items.Add(item_holding);
 
             }
-            catch (Exception xm_e)
+            catch (Exception ex)
             {
-                var xm_tmdg2 = xm_e.Message;
+                string strMsg = ex.Message;
             }
         }
 
@@ -204,10 +204,8 @@ namespace MealPreOrder
                     var menuItem_LogOut = new MenuItem();
                     menuItem_LogOut.Command = new Command(async () =>
                     {
-                        // DisplayAlert returns true for the first button ("Yes"), so despite its
-                        // name xm_fail is true when the user confirms log out.
-                        bool xm_fail = await App.Current.MainPage.DisplayAlert("Log Out", "Confirm Log Out?", "Yes", "No");
-                        if (xm_fail)
+                        bool xm_OK = await App.Current.MainPage.DisplayAlert("Log Out", "Confirm Log Out?", "Yes", "No");
+                        if (xm_OK)
                         {
                             _libraryCommands.LogOut();
                             // Rebuilding the shell is how the menu is refreshed after log-out; the
@@ -368,7 +366,7 @@ namespace MealPreOrder
             }
             catch (Exception ex)
             {
-                var xm_xe = ex.Message;
+                string strMsg = ex.Message;
             }
 
         }

@@ -156,7 +156,7 @@ namespace MealPreOrder.Services
         /// Appends reports to the stored list and keeps only the ten newest. A null setting leaves
         /// storage untouched; an empty string deserializes to null and starts a fresh list.
         /// </summary>
-        public void AddErrorsLogs(System.Collections.Generic.List<MealPreOrder.Shared.Models.AuditServiceApiLogModel> ErrorLogs)
+        public void AddErrorsLogs(List<AuditServiceApiLogModel> ErrorLogs)
         {
             try
             {

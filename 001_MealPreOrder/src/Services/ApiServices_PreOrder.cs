@@ -359,9 +359,9 @@ namespace MealPreOrder.Services
                 };
                 await _apiServices_Logging.AddErrorLoggingAsync(AuditData);
             }
-            catch (Exception e1)
+            catch (Exception exc)
             {
-                var ex1 = e1.Message;
+                string strErr = exc.Message;
             }
         }
         #endregion

@@ -65,8 +65,7 @@ namespace MealPreOrder.Services
                 {
                     // Logging is best effort. An error here, such as App.LoggedInUser being null,
                     // is swallowed so the caller still gets ResultData.
-                    AuditServiceApiLogModel AuditData = new AuditServiceApiLogModel();
-                    AuditData = new AuditServiceApiLogModel()
+                    AuditServiceApiLogModel AuditData = new AuditServiceApiLogModel()
                     {
                         Name = "GetPageAsync Error",
                         UserId = App.LoggedInUser.UserID,
@@ -78,9 +77,9 @@ namespace MealPreOrder.Services
                     };
                     await _apiServices_Logging.AddErrorLoggingAsync(AuditData);
                 }
-                catch (Exception e1)
+                catch (Exception exc)
                 {
-                    var ex1 = e1.Message;
+                    string strErr = exc.Message;
                 }
             }
 
@@ -122,8 +121,7 @@ namespace MealPreOrder.Services
                 //save error exception
                 try
                 {
-                    AuditServiceApiLogModel AuditData = new AuditServiceApiLogModel();
-                    AuditData = new AuditServiceApiLogModel()
+                    AuditServiceApiLogModel AuditData = new AuditServiceApiLogModel()
                     {
                         Name = "GetPageAsync Error",
                         UserId = App.LoggedInUser.UserID,
@@ -135,9 +133,9 @@ namespace MealPreOrder.Services
                     };
                     await _apiServices_Logging.AddErrorLoggingAsync(AuditData);
                 }
-                catch (Exception e1)
+                catch (Exception exc)
                 {
-                    var ex1 = e1.Message;
+                    string strErr = exc.Message;
                 }
             }
 
@@ -185,8 +183,7 @@ namespace MealPreOrder.Services
                 //save error exception
                 try
                 {
-                    AuditServiceApiLogModel AuditData = new AuditServiceApiLogModel();
-                    AuditData = new AuditServiceApiLogModel()
+                    AuditServiceApiLogModel AuditData = new AuditServiceApiLogModel()
                     {
                         Name = "ChangePasswordAsync Error",
                         UserId = App.LoggedInUser.UserID,
@@ -198,9 +195,9 @@ namespace MealPreOrder.Services
                     };
                     await _apiServices_Logging.AddErrorLoggingAsync(AuditData);
                 }
-                catch (Exception e1)
+                catch (Exception exc)
                 {
-                    var ex1 = e1.Message;
+                    string strErr = exc.Message;
                 }
             }
             return ApiReturnData;
