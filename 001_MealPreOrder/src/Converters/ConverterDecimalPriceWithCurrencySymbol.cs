@@ -12,21 +12,21 @@ namespace MealPreOrder.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string returnData = "";
+            string currencySymbol = "";
             try
             {
                 if (parameter != null)
-                    returnData = parameter.ToString();
+                    currencySymbol = parameter.ToString();
                 if (value != null)
                 {
-                    return $"{returnData}{(decimal)value:0.00}";
+                    return $"{currencySymbol}{(decimal)value:0.00}";
                 }
                 else
-                    return returnData + "0.00";
+                    return currencySymbol + "0.00";
             }
             catch
             {
-                return returnData + "?.??";
+                return currencySymbol + "?.??";
             }
         }
 

@@ -13,7 +13,7 @@ namespace MealPreOrder.Converters
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            IncrementQuantity MealProduct = new IncrementQuantity();
+            IncrementQuantity incrementQuantity = new IncrementQuantity();
             //First convet the object back to real type
             if (values != null && values.Length > 0)
             {
@@ -28,8 +28,8 @@ namespace MealPreOrder.Converters
                         var ValueAsString = values[1].ToString();
                         if (values[1] != null)
                         {
-                            MealProduct.MealProduct = MealProductData;
-                            MealProduct.Sign = ValueAsString;
+                            incrementQuantity.MealProduct = MealProductData;
+                            incrementQuantity.Sign = ValueAsString;
                         }
                     }
                 }

@@ -13,7 +13,7 @@ namespace MealPreOrder.Converters
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            IncrementQuantity MenuProduct = new IncrementQuantity();
+            IncrementQuantity incrementQuantity = new IncrementQuantity();
             //First convet the object back to real type
             if (values != null && values.Length > 0)
             {
@@ -28,8 +28,8 @@ namespace MealPreOrder.Converters
                         var ValueAsString = values[1].ToString();
                         if (values[1] != null)
                         {
-                            MenuProduct.MenuProduct = MenuProductData;
-                            MenuProduct.Sign = ValueAsString;
+                            incrementQuantity.MenuProduct = MenuProductData;
+                            incrementQuantity.Sign = ValueAsString;
                         }
                     }
                 }

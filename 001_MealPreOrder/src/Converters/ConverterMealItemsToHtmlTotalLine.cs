@@ -31,8 +31,7 @@ namespace MealPreOrder.Converters
                     // lists, other collection types and null keep the ?.?? placeholder.
                     if (value is ObservableCollection<PreOrderMealProductData> data && data.Count > 0)
                     {
-                        returnData = "";
-                        returnData += $"<font color='black'><strong>Total: {currencySymbol}{data.Sum(x => x.Total):0.00}</strong></font>";
+                        returnData = $"<font color='black'><strong>Total: {currencySymbol}{data.Sum(x => x.Total):0.00}</strong></font>";
                     }
                 }
 

@@ -29,7 +29,6 @@ namespace MealPreOrder.Converters
                     {
                         if (mealData.Count > 0)
                         {
-                            returnData = new List<BulletList>();
                             // The currency symbol comes from the binding parameter. With no
                             // parameter, amounts show with no symbol.
                             string currencySymbol = "";

@@ -14,7 +14,6 @@ namespace MealPreOrder.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool returnData = false;
             if (value != null)
             {
                 if ((value as bool?) == true)
@@ -23,7 +22,7 @@ namespace MealPreOrder.Converters
                     return true;
             }
             else
-                return returnData;
+                return false;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

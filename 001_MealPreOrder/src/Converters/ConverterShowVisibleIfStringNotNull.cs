@@ -13,21 +13,21 @@ namespace MealPreOrder.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            string returnData = value as string;
-            bool returnDataBool = false;
+            string text = value as string;
+            bool isVisible = false;
             if (value != null)
             {
-                returnDataBool = true;
-                if (string.IsNullOrEmpty(returnData.Trim()))
+                isVisible = true;
+                if (string.IsNullOrEmpty(text.Trim()))
                 {
-                    returnDataBool = false;
+                    isVisible = false;
                 }
-                if (string.IsNullOrWhiteSpace(returnData.Trim()))
+                if (string.IsNullOrWhiteSpace(text.Trim()))
                 {
-                    returnDataBool = false;
+                    isVisible = false;
                 }
             }
-            return returnDataBool;
+            return isVisible;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
