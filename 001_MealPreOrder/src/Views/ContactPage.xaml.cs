@@ -13,8 +13,6 @@ namespace MealPreOrder.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactPage : ContentPage
     {
-        private ContactPage MyContactPage;
-
         public ContactPage()
         {
             // InitializeComponent runs first so the XAML bindings exist when BindingContext is
@@ -36,8 +34,6 @@ namespace MealPreOrder.Views
         /// </summary>
         private void InitializeComponent()
         {
-            MyContactPage = this;
-
             var reverseBool = new ConverterReverseBool();
             var showIfNotNull = new ConverterShowVisibleIfStringNotNull();
             Resources = new ResourceDictionary

@@ -68,8 +68,6 @@ namespace MealPreOrder.Views
                 
         }
 
-        private PreOrderDetailMenuPage MyPreOrderDetailMenuPage;
-
         /// <summary>
         /// Throws if the key is missing from application resources or isn't a Color.
         /// </summary>
@@ -81,8 +79,6 @@ namespace MealPreOrder.Views
         {
             var converterReverseBool = new ConverterReverseBool();
             var converterPreOrderDateString = new ConverterPreOrderDateString();
-
-            MyPreOrderDetailMenuPage = this;
 
             Resources = new ResourceDictionary
             {
@@ -446,9 +442,9 @@ namespace MealPreOrder.Views
             };
             bottomBar.SetBinding(HeightRequestProperty, "MenubarHeight");
 
-            var bottomPanel = new Xamarin.Forms.PancakeView.PancakeView
+            var bottomPanel = new PancakeView
             {
-                Border = new Xamarin.Forms.PancakeView.Border { Color = Color.Gray, Thickness = 2 },
+                Border = new Border { Color = Color.Gray, Thickness = 2 },
                 BackgroundColor = ResourceColor("LabelBackColor"),
                 CornerRadius = new CornerRadius(10, 10, 0, 0),
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -518,7 +514,7 @@ namespace MealPreOrder.Views
             });
             var saveButton = new Button
             {
-                Visual = (IVisual)new VisualTypeConverter().ConvertFromInvariantString("Custom"),
+                Visual = new CustomVisual(),
                 Text = "Save",
                 HeightRequest = 40,
                 FontSize = NamedFontSize(NamedSize.Medium, typeof(Button)),
@@ -604,7 +600,7 @@ namespace MealPreOrder.Views
             });
             var cancelButton = new Button
             {
-                Visual = (IVisual)new VisualTypeConverter().ConvertFromInvariantString("Custom"),
+                Visual = new CustomVisual(),
                 Text = "Cancel",
                 HeightRequest = 40,
                 FontSize = NamedFontSize(NamedSize.Medium, typeof(Button)),
@@ -646,7 +642,7 @@ namespace MealPreOrder.Views
                 // Each button's own context is its menu item, so the command is bound through the
                 // page's context; the menu item itself goes in as the parameter.
                 button.SetBinding(Button.CommandProperty,
-                    new Binding("BindingContext.MenuChangedCommand", source: MyPreOrderDetailMenuPage));
+                    new Binding("BindingContext.MenuChangedCommand", source: this));
                 button.SetBinding(VisualElement.BackgroundColorProperty,
                     new Binding("IsSelected", converter: FindConverter("ConverterSelectedMenuBackColor")));
                 button.SetBinding(Button.TextColorProperty,
@@ -680,7 +676,7 @@ namespace MealPreOrder.Views
             internal object LoadDataTemplate() => root.CreateMenuButtonTemplate().CreateContent();
         }
 
-        private sealed partial class MenuProductTemplate
+        private sealed class MenuProductTemplate
         {
             internal object[] parentValues;
             internal PreOrderDetailMenuPage root;
@@ -712,8 +708,8 @@ namespace MealPreOrder.Views
                     converter: (IValueConverter)FindResource("ConverterShowSelectedBackColor"),
                     converterParameter: FindResource("SelectedBackColor")));
 
-                var border = new Xamarin.Forms.PancakeView.Border { Thickness = 2 };
-                border.SetBinding(Xamarin.Forms.PancakeView.Border.ColorProperty, new Binding("IsSelected",
+                var border = new Border { Thickness = 2 };
+                border.SetBinding(Border.ColorProperty, new Binding("IsSelected",
                     converter: (IValueConverter)FindResource("ConverterShowSelectedBorderColor"),
                     converterParameter: FindResource("SelectedBorderColor")));
                 card.Border = border;

@@ -16,10 +16,8 @@ namespace MealPreOrder.Views
         public PreOrderDetailPage(PreOrderDetailViewModel viewModel)
         {
             InitializeComponent();
-            // Binding precedes the Navigation assignment because the cast reads the view model
-            // back out of BindingContext.
             BindingContext = viewModel;
-            ((PreOrderDetailViewModel)(BindingContext)).Navigation = Navigation;
+            viewModel.Navigation = Navigation;
             // The row templates are built in code, so they are set on the named list here.
             PreOrderMealListView.GroupHeaderTemplate = CreateGroupHeaderTemplate();
             PreOrderMealListView.ItemTemplate = CreateProductItemTemplate();

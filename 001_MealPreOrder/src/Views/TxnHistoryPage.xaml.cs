@@ -17,7 +17,7 @@ namespace MealPreOrder.Views
             // view model.
             InitializeComponent();
             listViewTransactions.ItemTemplate = CreateTransactionItemTemplate();
-            listViewPreOrders.ItemTemplate = CreateTxnHistoryItemTemplate();
+            listViewPreOrders.ItemTemplate = CreatePreOrderItemTemplate();
             // Resolved from the service locator, so the registry must already be set up when this
             // page is constructed.
             BindingContext = ServiceLocator.Current.GetInstance<TxnHistoryViewModel>();
@@ -278,7 +278,7 @@ namespace MealPreOrder.Views
             });
         }
 
-        private DataTemplate CreateTxnHistoryItemTemplate()
+        private DataTemplate CreatePreOrderItemTemplate()
         {
             // The factory runs once per realized cell, so each list row gets its own fresh set of
             // views; sharing view instances between rows would not work.
