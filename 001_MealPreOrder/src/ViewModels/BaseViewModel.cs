@@ -145,7 +145,7 @@ namespace MealPreOrder.ViewModels
         /// X Bound default Zero.
         ///
         /// Usage:
-        /// AbsoluteLayoutLayoutBounds="{Binding AbsoluteLayoutLayoutBounds}"
+        /// AbsoluteLayout.LayoutBounds="{Binding AbsoluteLayoutLayoutBounds}"
         /// </summary>
         private Rectangle _absoluteLayoutLayoutBounds;
         public Rectangle AbsoluteLayoutLayoutBounds
@@ -186,9 +186,7 @@ namespace MealPreOrder.ViewModels
             var density = mainDisplayInfo.Density;
             // Converts pixels to device-independent units; for example 1080 px at density 3 gives
             // (1080 - 0.5) / 3 ≈ 359.83.
-            double DeviceWidth = ((width - 0.5) / density);
-
-            return DeviceWidth;
+            return (width - 0.5) / density;
         }
 
         /// <summary>

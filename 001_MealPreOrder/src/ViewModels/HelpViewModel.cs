@@ -16,11 +16,11 @@ namespace MealPreOrder.ViewModels
     {
         IApiServices_Logging _apiServices_Logging;
 
-        PageHelpModel _holdingPage = new PageHelpModel();
+        PageHelpModel _helpPage = new PageHelpModel();
         public PageHelpModel HelpPage
         {
-            get { return _holdingPage; }
-            set { _holdingPage = value; NotifyPropertyChanged("HelpPage"); }
+            get { return _helpPage; }
+            set { _helpPage = value; NotifyPropertyChanged("HelpPage"); }
         }
 
         public Command LoadHelpCommand { get; set; }

@@ -54,7 +54,7 @@ namespace MealPreOrder.ViewModels
         }
 
         /// <summary>
-        /// Never assigned in the code shown here.
+        /// Never assigned.
         /// </summary>
         public Task Initialization { get; private set; }
 
@@ -260,7 +260,7 @@ namespace MealPreOrder.ViewModels
                                         // does not stop the sign-in.
                                         LogInPage.HasSecureStorage = true;
                                     }
-                                    catch (Exception sss)
+                                    catch (Exception)
                                     {
                                         LogInPage.HasSecureStorage = false;
                                     }

@@ -24,7 +24,7 @@ namespace MealPreOrder.ViewModels
         PreOrderMenuData _selectedMenu = new PreOrderMenuData();
 
         private string _totalLine = "";
-        private string _perOrderDate = "";
+        private string _preOrderDate = "";
         private string _selectedMenuText = "";
         decimal _totalCost = 0.00m;
         private int _totalQuantity = 0;
@@ -164,11 +164,11 @@ namespace MealPreOrder.ViewModels
         {
             get
             {
-                return _perOrderDate;
+                return _preOrderDate;
             }
             set
             {
-                _perOrderDate = value;
+                _preOrderDate = value;
                 NotifyPropertyChanged(nameof(PreOrderDate));
             }
         }
@@ -295,9 +295,9 @@ namespace MealPreOrder.ViewModels
                         // The command parameter must be an object array. Item 0 is the product and
                         // item 1 is the operation, either "+" or "-". Any other string leaves the
                         // quantity unchanged but still recalculates the totals.
-                        var temp = ((Object[])sender);
-                        var ThisProduct = temp[0] as PreOrderMenuProductData;
-                        var calculationType = temp[1].ToString();
+                        var parameters = ((Object[])sender);
+                        var ThisProduct = parameters[0] as PreOrderMenuProductData;
+                        var calculationType = parameters[1].ToString();
 
                         if (ThisProduct != null)
                         {
@@ -518,7 +518,7 @@ namespace MealPreOrder.ViewModels
                 PreOrderDetailMenuPage.FormattedAvailable = string.Concat(App.CurrencySymbol, App.CurrentPreOrderBalance.ToString("0.00"));
             }
         }
-        void Common_MenuChanged(PreOrderMenuData SelectedMenu)
+        void Common_MenuChanged(PreOrderMenuData menu)
         {
             // Only one menu is selected at a time: all menus are cleared, then the chosen one is
             // set.
@@ -526,13 +526,13 @@ namespace MealPreOrder.ViewModels
             {                
                 ThisMenu.IsSelected = false;
             }
-            SelectedMenu.IsSelected = true;
+            menu.IsSelected = true;
             // The product list shown changes only when the chosen menu has products. Otherwise the
             // previous menu's products stay on screen.
-            if (SelectedMenu != null && SelectedMenu.MenuProductList != null && SelectedMenu.MenuProductList.Count > 0)
+            if (menu != null && menu.MenuProductList != null && menu.MenuProductList.Count > 0)
             {
-                SelectedMenuProductList = new ObservableCollection<PreOrderMenuProductData>(SelectedMenu.MenuProductList);
-                SelectedMenuText = SelectedMenu.Name;
+                SelectedMenuProductList = new ObservableCollection<PreOrderMenuProductData>(menu.MenuProductList);
+                SelectedMenuText = menu.Name;
             }
         }
 

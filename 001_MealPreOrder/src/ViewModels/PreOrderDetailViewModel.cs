@@ -34,13 +34,13 @@ namespace MealPreOrder.ViewModels
 
         private decimal _total = 0.0M;
 
-        private string _perOrderDate = "";
+        private string _preOrderDate = "";
         public string PreOrderDate
         {
-            get { return _perOrderDate; }
+            get { return _preOrderDate; }
             set
             {
-                _perOrderDate = value;
+                _preOrderDate = value;
                 NotifyPropertyChanged("PreOrderDate");
             }
         }
@@ -247,8 +247,8 @@ namespace MealPreOrder.ViewModels
                     bool response = await Application.Current.MainPage.DisplayAlert("Reset this pre-order meal", "Confirm you wish to reset your pre-order meal changes?", "Yes", "No");
                     if (response)
                     {
-                        var response2 = await _apiServices_PreOrder.ResetPreOrderAsync(PreOrderMeal);
-                        if (response2)
+                        var resetSucceeded = await _apiServices_PreOrder.ResetPreOrderAsync(PreOrderMeal);
+                        if (resetSucceeded)
                         {
                             // IsBusy is cleared first, or the reload below would return straight
                             // away on its busy check.
@@ -300,8 +300,8 @@ namespace MealPreOrder.ViewModels
                         PreOrderDetailPage.PreOrderMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault().IsDirtyFlag = true;
                         PreOrderDetailPage.PreOrderMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault().Quantity = 0;
 
-                        var dbMeal = App.DatabaseMeal?.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault();
-                        if (dbMeal == null)
+                        var databaseProduct = App.DatabaseMeal?.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault();
+                        if (databaseProduct == null)
                         {
                             // Lines not in the stored meal are collected here and removed after
                             // the loop, because changing the list inside the foreach would throw.
@@ -348,8 +348,8 @@ namespace MealPreOrder.ViewModels
                     PreOrderDetailPage.PreOrderMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault().IsDirtyFlag = true;
                     PreOrderDetailPage.PreOrderMeal.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault().Quantity = 0;
 
-                    var dbMeal = App.DatabaseMeal?.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault();
-                    if (dbMeal == null)
+                    var databaseProduct = App.DatabaseMeal?.MealProductList.Where(x => x.ProductID == Product.ProductID).FirstOrDefault();
+                    if (databaseProduct == null)
                     {
                         // A line that was never saved is dropped outright. A saved one stays at
                         // quantity 0 so the removal reaches the server.
@@ -403,9 +403,9 @@ namespace MealPreOrder.ViewModels
             {
                 // The sender is an object array holding the product and the action text, "+" or
                 // "-".
-                object[] products = (object[])sender;
-                PreOrderMealProductData product = products[0] as PreOrderMealProductData;
-                string action = products[1].ToString();
+                object[] parameters = (object[])sender;
+                PreOrderMealProductData product = parameters[0] as PreOrderMealProductData;
+                string action = parameters[1].ToString();
                 if (product != null)
                 {
                     if (action == "+")
@@ -538,7 +538,7 @@ namespace MealPreOrder.ViewModels
                 // Log Error
                 try
                 {
-                    AuditServiceApiLogModel auditServiceApiOrdersModel = new AuditServiceApiLogModel
+                    AuditServiceApiLogModel auditServiceApiLog = new AuditServiceApiLogModel
                     {
                         Name = "ExecuteLoadPreOrderDetailCommandAsync Error",
                         UserId = App.LoggedInUser.UserID,
@@ -548,7 +548,7 @@ namespace MealPreOrder.ViewModels
                         Guid = Guid.NewGuid().ToString(),
                         DateTimeRecorded = DateTime.Now
                     };
-                    await _apiServices_Logging.AddErrorLoggingAsync(auditServiceApiOrdersModel);
+                    await _apiServices_Logging.AddErrorLoggingAsync(auditServiceApiLog);
                 }
                 catch (Exception ex2)
                 {

@@ -160,7 +160,7 @@ namespace MealPreOrder.ViewModels
 
                                                             decimal charges = 0.00M;
                                                             string chargesPrefix = "DEBIT";
-                                                            string currentySymbol = App.PreOrders_Session.CurrencySymbol;
+                                                            string currencySymbol = App.PreOrders_Session.CurrencySymbol;
 
                                                             // Positive is what the session's changes cost, and
                                                             // more than the available balance is warned about;
@@ -180,7 +180,7 @@ namespace MealPreOrder.ViewModels
                                                             // Fills the [CHARGES] placeholder in the
                                                             // confirmation text, for example "£2.00 DEBIT" with
                                                             // two decimal places.
-                                                            string chargesText = $"{currentySymbol}{charges:0.00} {chargesPrefix}";
+                                                            string chargesText = $"{currencySymbol}{charges:0.00} {chargesPrefix}";
 
                                                             if (await Application.Current.MainPage.DisplayAlert("Submit All Pre-order Meal Updates", SessionSettings.AlertSummitUpdatesText.Replace("[CHARGES]", chargesText), "Yes", "No"))
                                                             {
@@ -365,15 +365,15 @@ namespace MealPreOrder.ViewModels
 
                 // Both calls are started before either is awaited, so the two downloads overlap
                 // instead of running one after the other.
-                var GetMenusAsync = _apiServices_Menus.GetMenusAsync();
-                var DownloadPreOrder = _apiServices_PreOrder.GetPreOrderAsync(App.LoggedInUser.AccessToken, App.LoggedInUser.EstablishmentID, App.LoggedInUser.UserID, App.LoggedInUser.Email, App.LoggedInUser.PreOrderHashCode);
+                var menusTask = _apiServices_Menus.GetMenusAsync();
+                var preOrderTask = _apiServices_PreOrder.GetPreOrderAsync(App.LoggedInUser.AccessToken, App.LoggedInUser.EstablishmentID, App.LoggedInUser.UserID, App.LoggedInUser.Email, App.LoggedInUser.PreOrderHashCode);
 
-                Menus = await GetMenusAsync;
+                Menus = await menusTask;
 
                 // The menus and pre-order requests were both started above, so they run
                 // concurrently; awaiting here replaces the empty page model assigned just before
                 // with the server's copy.
-                PreOrderPage = await DownloadPreOrder;
+                PreOrderPage = await preOrderTask;
 
                 // A non-OK status other than Unauthorized only shows an alert; processing then
                 // carries on with whatever page model the service returned.
@@ -474,13 +474,13 @@ namespace MealPreOrder.ViewModels
                     // Total of every unpaid meal as held in the database copy; meals with a
                     // PreOrderPaidDate are left out of both sums so collected meals never move the
                     // balance.
-                    decimal orientalBalance = App.PreOrders_Database.PreOrderMeals.Where(x => x.PreOrderPaidDate == null).SelectMany(x => x.MealProductList).Sum(s => s.Total);
+                    decimal databaseBalance = App.PreOrders_Database.PreOrderMeals.Where(x => x.PreOrderPaidDate == null).SelectMany(x => x.MealProductList).Sum(s => s.Total);
 
                     decimal sessionBalance = PreOrderPage.PreOrderMeals.Where(x => x.PreOrderPaidDate == null).SelectMany(x => x.MealProductList).Sum(s => s.Total);
 
                     // Positive when the session has removed items, negative when it has added
                     // them. Example: database 12.50, session 15.00 gives -2.50.
-                    decimal sumDiff = orientalBalance - sessionBalance;
+                    decimal sumDiff = databaseBalance - sessionBalance;
 
                     // The available balance adjusted by the session's changes. Example: available
                     // 20.00 with a difference of -2.50 gives a session balance of 17.50.
