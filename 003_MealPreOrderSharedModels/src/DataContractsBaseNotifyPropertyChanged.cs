@@ -16,9 +16,9 @@ namespace MealPreOrder.Shared.Models
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
-        /// CallerMemberName fills in the calling property's name when no argument is given. The
-        /// subclasses in these files pass the name explicitly, so renaming a property means
-        /// updating that string as well.
+        /// CallerMemberName fills in the calling property's name when no argument is given. Where a
+        /// subclass passes the name explicitly, renaming a property means updating that string as
+        /// well.
         /// </summary>
         protected void NotifyPropertyChanged([CallerMemberName] string propertyName = null)
         {

@@ -248,15 +248,12 @@ namespace MealPreOrder.Shared.Models
 
     /// <summary>
     /// This Data model represents a user logged into service.
+    /// The logged-in user's session: identity, access token, timeout and sort preferences, plus
+    /// the flags and HTML for each page.
     /// </summary>
-
     [Serializable()]
     public class UserDataModel : BaseNotifyPropertyChanged
     {
-        /// <summary>
-        /// The logged-in user's session: identity, access token, timeout and sort preferences, plus
-        /// the flags and HTML for each page.
-        /// </summary>
         private DateTime _updatedDateTime;
         private bool _isLoggedIn;
         private bool _isAdminUser;

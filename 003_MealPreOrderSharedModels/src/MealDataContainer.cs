@@ -41,10 +41,10 @@ namespace MealPreOrder.Shared.Models
         public int NumberOfDays { get; set; } = 21;
 
         /// <summary>
-        /// Year 1 midnight equals DateTime.MinValue and means no start time is set.
+        /// DateTime.MinValue means no start time is set.
         /// </summary>
         [DataMember]
-        public DateTime StartTime { get; set; } = new DateTime(1, 1, 1, 0, 0, 0);
+        public DateTime StartTime { get; set; } = DateTime.MinValue;
 
         [DataMember]
         public PreOrderDataContainer PreOrder { get; set; } = new PreOrderDataContainer();

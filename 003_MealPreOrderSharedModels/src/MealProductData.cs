@@ -199,14 +199,13 @@ namespace MealPreOrder.Shared.Models
         }
 
         /// <summary>
-        /// Worked out on read and not serialized. The int is cast so the product is a decimal: 3 x
-        /// 1.25 gives 3.75.
+        /// Worked out on read and not serialized: 3 x 1.25 gives 3.75.
         /// </summary>
         public Decimal Total
         {
             get
             {
-                return (decimal)Quantity * Price;
+                return Quantity * Price;
             }
         }
 
@@ -218,7 +217,7 @@ namespace MealPreOrder.Shared.Models
         {
             get
             {
-                return $"{Quantity} x {CurrencySymbol}{Price} = {CurrencySymbol}{(decimal)Quantity * Price}";
+                return $"{Quantity} x {CurrencySymbol}{Price} = {CurrencySymbol}{Quantity * Price}";
             }
         }
     }
