@@ -66,7 +66,7 @@ namespace MealPreOrder
         public static decimal CurrentSpendLimit { get; set; } = 0.0M; // final spendlimit amount (including household inheritance)
         public static decimal CurrentSpendLimitAvailable { get; set; } = 0.0M; // initally: balance + spendlimit, reduced by spend limit per day
         public static decimal CurrentSpendLimitBalance { get; set; } = 0.0M; // initally: balance + spendlimit, reduced by spend limit per day
-        public static EnumSpendLimitType CurrentSpendLimitType { get; set; } = EnumSpendLimitType.Day;
+        public static EnumSpendLimitType CurrentSpendLimitType { get; set; } = EnumSpendLimitType.Daily;
 
         public static decimal CurrentBalance { get; set; } = 0.0M;
         public static decimal CurrentAvailableBalance { get; set; } = 0.0M; // balance - outstanding pre-orders

@@ -5,19 +5,11 @@ namespace MealPreOrder.Shared.Models
 	/// </summary>
 	public enum EnumLogInResult
 	{
-		LogInFalse = 1,
-		LogInTrue,
-		ResetPassword,
-		ResetPasswordPass,
-		ResetPasswordFail,
-		AccountIsLocked,
-
-		// The names the app uses, joined to the numbers the server sends.
-		Failure = LogInFalse,
-		Denied = LogInFalse,
-		SuccessLogIn = LogInTrue,
-		SuccessAndResetPassword = ResetPassword,
-		SuccessResetPassword = ResetPasswordPass,
-		ResetPasswordFailed = ResetPasswordFail
+		Failure = 1,
+		SuccessLogIn,
+		SuccessAndResetPassword,
+		SuccessResetPassword,
+		ResetPasswordFailed,
+		AccountIsLocked
 	}
 }

@@ -12,10 +12,6 @@ namespace MealPreOrder.Shared.Models
 		Monthly,
 		Annually,
 		SpendLimit,
-		MealSpend,
-
-		// The names the app uses for existing members.
-		Unlimited = None,
-		Day = Daily
+		MealSpend
 	}
 }

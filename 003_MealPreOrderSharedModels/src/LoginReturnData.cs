@@ -10,11 +10,10 @@ namespace MealPreOrder.Shared.Models
     public class LoginReturnData: UserTokenData
     {
         /// <summary>
-        /// LogInFalse is the default, so a reply the server never fills in reads as a failed
-        /// sign-in.
+        /// Failure is the default, so a reply the server never fills in reads as a failed sign-in.
         /// </summary>
         [DataMember]
-        public EnumLogInResult LogInResult { get; set; } = EnumLogInResult.LogInFalse;
+        public EnumLogInResult LogInResult { get; set; } = EnumLogInResult.Failure;
 
         [DataMember]
         public string LogInMessage { get; set; } = "";

@@ -6,7 +6,7 @@ using MealPreOrder.Shared.Models;
 namespace MealPreOrder.Converters
 {
     /// <summary>
-    /// True only for the Unlimited spend limit type.
+    /// True only for the None (unlimited) spend limit type.
     /// </summary>
     public class ConverterSpendLimitTypeVisibility : IValueConverter
     {
@@ -22,7 +22,7 @@ namespace MealPreOrder.Converters
                     // Unboxing fails for anything other than this enum, and the catch then returns
                     // false.
                     EnumSpendLimitType spendType = (EnumSpendLimitType) value;
-                    if(spendType == EnumSpendLimitType.Unlimited)
+                    if(spendType == EnumSpendLimitType.None)
                     {
                         returnValue = true;
                     }

@@ -155,9 +155,9 @@ namespace MealPreOrder.Services
         /// </summary>
         public async Task<EnumLogInResult> LoginAsync(PageLogInModel LogIn)
         {
-            // The result defaults to Denied, so any path that does not set it counts as a failed
+            // The result defaults to Failure, so any path that does not set it counts as a failed
             // sign-in.
-            EnumLogInResult LogInResult = EnumLogInResult.Denied;
+            EnumLogInResult LogInResult = EnumLogInResult.Failure;
 
             // set logged in user
             App.LoggedInUser = new UserDataModel();
@@ -198,7 +198,7 @@ namespace MealPreOrder.Services
                 HttpClient httpClient = new HttpClient(httpClientHandler);
 
                 // The HTTP status is not checked; an error body gives a missing JWT, which throws
-                // below and is logged as Denied.
+                // below and is logged as a Failure.
                 HttpResponseMessage httpResponseMessage = await httpClient.SendAsync(httpRequestMessage);
 
                 // set return data
@@ -219,7 +219,7 @@ namespace MealPreOrder.Services
                     if (returnData.LogInResult == EnumLogInResult.AccountIsLocked)
                         LogInResult = EnumLogInResult.AccountIsLocked;
                     else
-                        LogInResult = EnumLogInResult.Denied;
+                        LogInResult = EnumLogInResult.Failure;
                 }
                 else
                 {
@@ -230,7 +230,7 @@ namespace MealPreOrder.Services
                     App.LoggedInUser.TimeOutMinutes = AccessTokenTimeOutMinutes;
 
                     // The names and user code must be non-null, or Trim throws and the whole
-                    // sign-in becomes Denied.
+                    // sign-in becomes a Failure.
                     App.LoggedInUser.Firstname = returnData.FirstName.Trim();
                     App.LoggedInUser.Lastname = returnData.LastName.Trim();
                     App.LoggedInUser.Email = LogIn.Email.Trim();
@@ -271,7 +271,7 @@ namespace MealPreOrder.Services
                 App.LoggedInUser = new UserDataModel();
 
                 // set result
-                LogInResult = EnumLogInResult.Denied;
+                LogInResult = EnumLogInResult.Failure;
 
                 try
                 {
